@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CFX2_AutoRotate : MonoBehaviour
+{
+	public Vector3 speed = new Vector3 (0, 40, 0);
+
+	// Update is called once per frame
+	void Update ()
+	{
+		// Degrees per second around local axes; the default is 40 around Y.
+		transform.Rotate (speed * Time.deltaTime);
+	}
+}

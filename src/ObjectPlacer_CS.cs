@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class ObjectPlacer_CS : MonoBehaviour {
+
+	public Transform anObject;
+	public bool intervalActive;
+	public float interval;
+	public float intervalRnd;
+	public bool probabilityActive;
+	public float probability;
+	private bool done;
+
+	// Use this for initialization
+	void Start () {
+		// done keeps the body from running twice; it only sets the flag.
+		if (!done) 
+		{
+			done = true;
+
+			float lastPosition = this.transform.position.x;
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

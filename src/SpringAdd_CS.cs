@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class SpringAdd_CS : MonoBehaviour {
+
+	bool _taken;
+
+	void OnTriggerEnter2D(Collider2D other)
+	{
+		if (other.tag == "Car" || other.tag == "CarWheel")
+		{
+			if (!_taken)
+			{
+				// _taken makes sure the pickup is granted once even if the body and a wheel both
+				// enter before Destroy takes effect.
+				_taken = true;
+				other.gameObject.SendMessageUpwards("SpringAdd");
+				SFXManager.Instance.PowerupGet();
+                G.RewiredManager.Rumble(0.5f, 0.15f, 0);
+                G.RewiredManager.Rumble(0.5f, 0.3f, 1);
+				Destroy(this.gameObject);
+			}
+		}
+	}
+}
