@@ -18,7 +18,7 @@ public class Cursor_CS : MonoBehaviour
         _rightCursor.parent.SetAsLastSibling();
     }
 
-    public void Activate(bool enable)
+    public void Activate(bool enable = true)
     {
         _leftCursor.GetComponent<Image>().enabled = enable;
         _rightCursor.GetComponent<Image>().enabled = enable;

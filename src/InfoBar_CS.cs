@@ -45,7 +45,7 @@ public class InfoBar_CS : MonoBehaviour
         _bossPreviews = Resources.LoadAll<Sprite>("BossesPreviewsCircle/MonsterIconPreview");
         _initialized = true;
     }
-    public void ShowInfo(TrackInfo? info)
+    public void ShowInfo(TrackInfo? info = null)
     {
         if(_initialized == false) Initialize();
         _canvasGroup.ActivateCanvas();

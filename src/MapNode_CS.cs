@@ -131,27 +131,3 @@ public class IntersectionNodeOutOfScreen_CS : IntersectionNode_CS {
     //  pacman basic functionallity
     public MapNode_CS NextNode { get { return _nextNodeOUT; } }
 }
-
-public class TrackNode_CS : MapNode_CS {
-    #region Public methods
-
-    public override void SetSelected() {
-        _controller.ShowBaseInfo();
-        transform.DOKill();
-
-        transform.DOScale(Vector3.one * 1.3f, 0.2f)
-            .OnComplete(() => {
-                transform.DOScale(Vector3.one * 1.2f, 0.2f)
-                    .SetLoops(-1, LoopType.Yoyo);
-            });
-    }
-
-    public override void SetDeselected() {
-
-        transform.DOKill();
-
-        transform.DOScale(Vector3.one, 0.2f);
-    }
-
-    #endregion
-}
