@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Stands in for the EventTrigger entries a scene sets on a control: select, deselect and cancel call the given methods.
+/// </summary>
+public class Trigger : MonoBehaviour, ISelectHandler, IDeselectHandler, ICancelHandler
+{
+    public Action select, deselect, cancel;
+
+    public void OnSelect(BaseEventData e) { select?.Invoke(); }
+    public void OnDeselect(BaseEventData e) { deselect?.Invoke(); }
+    public void OnCancel(BaseEventData e) { cancel?.Invoke(); }
+}
+
+/// <summary>
+/// The shapes the scene files repeat: UI objects, labels, controls with a label and cursor arrows, panels with a title.
+/// </summary>
+public static class Parts
+{
+    public static GameObject Node(string name, object parent, params Type[] components)
+    {
+        var go = new GameObject(name, new[] { typeof(RectTransform) }.Concat(components).ToArray());
+        go.transform.SetParent((parent as GameObject)?.transform ?? (parent as Component)?.transform);
+        return go;
+    }
+
+    public static T Add<T>(string name, object parent) where T : Component { return Node(name, parent, typeof(T)).GetComponent<T>(); }
+
+    public static Text Label(object parent, string name = "Label") { return Add<Text>(name, parent); }
+
+    public static RectTransform Rect(string name, object parent) { return (RectTransform)Node(name, parent).transform; }
+
+    /// <summary>The bobbing arrows beside a control.</summary>
+    public static Cursor_CS Cursor(object parent)
+    {
+        var cursor = Add<Cursor_CS>("Cursor", parent);
+        return cursor.Set("_leftCursor", Add<Image>("Left", Rect("LeftHolder", cursor)).transform)
+            .Set("_rightCursor", Add<Image>("Right", Rect("RightHolder", cursor)).transform);
+    }
+
+    /// <summary>A control with a label and cursor arrows, wired as the scene's button events and triggers are.</summary>
+    public static T Control<T>(string name, object parent, Action click = null, Action select = null, Action deselect = null, Action cancel = null) where T : Selectable
+    {
+        var control = Add<T>(name, parent);
+        Label(control).text = name;
+        Cursor(control);
+        if (click != null) (control as Button).onClick.AddListener(() => click());
+        On(control, select, deselect, cancel);
+        return control;
+    }
+
+    public static void On(Component c, Action select = null, Action deselect = null, Action cancel = null)
+    {
+        if (select != null || deselect != null || cancel != null)
+        {
+            Trigger t = c.gameObject.AddComponent<Trigger>();
+            (t.select, t.deselect, t.cancel) = (select, deselect, cancel);
+        }
+    }
+
+    /// <summary>Buttons one under the other; each calls the action of its index on click, select and deselect.</summary>
+    public static Button[] Buttons(object parent, Action<int> click, Action<int> select, Action<int> deselect, Action cancel, params string[] names)
+    {
+        Button[] buttons = names.Select((n, i) => Control<Button>(n, parent, () => click(i), () => select?.Invoke(i), () => deselect?.Invoke(i), cancel)).ToArray();
+        Chain(buttons);
+        return buttons;
+    }
+
+    public static void Chain(params Selectable[] s)
+    {
+        for (int i = 1; i < s.Length; i++) (s[i - 1].selectOnDown, s[i].selectOnUp) = (s[i], s[i - 1]);
+    }
+
+    /// <summary>A panel of the given type with its title.</summary>
+    public static T Panel<T>(object parent, PanelType type, params Type[] more) where T : Main_UI_Panel_CS
+    {
+        var panel = Node(type.ToString(), parent, more.Concat(new[] { typeof(T) }).ToArray()).GetComponent<T>();
+        return panel.Set("_type", type).Set("_title", Rect("Title", panel));
+    }
+}
