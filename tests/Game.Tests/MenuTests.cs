@@ -97,29 +97,25 @@ public class MenuTests : UITest
     }
 
     [Fact]
-    public void Pause_OnTheMapResumesToTheEarlierSelectionOpensOptionsAndGoesToTheStartScreen()
+    public void Pause_InTheGarageResumesToTheEarlierSelectionOpensOptionsAndGoesToTheStartScreen()
     {
-        ToStartUI();
-        Tap("UISubmit");
-        Submit();
+        ToGarage();
         var pause = Find<PauseMenu_Start_CS>();
-
         Submit("Pausa");
         Assert.True(pause.IsOpen);
         Assert.Equal("Resume", Selected);
-        Assert.False(Find<MapController_CS>().IsOnFocus);
+        Assert.False(Find<CarsMenu_StartUI_CS>().IsOnFocus);
         Submit();
         Assert.False(pause.IsOpen);
-        Assert.Equal("Cursor", Selected);
-        Assert.True(Find<MapController_CS>().IsOnFocus);
+        Assert.Equal("Cars", Selected);
+        Assert.True(Find<CarsMenu_StartUI_CS>().IsOnFocus);
 
         Submit("Pausa");
         Move(0, -1);
         Submit();
         Assert.Equal(PanelType.Options, Panels.LastPanel);
         Submit("UICancel");
-        Assert.Equal(PanelType.Map, Panels.LastPanel);
-        Assert.True(Find<MapController_CS>().IsOnFocus);
+        Assert.Equal(PanelType.Cars, Panels.LastPanel);
 
         Submit("Pausa");
         Move(0, -1, 2);
@@ -279,9 +275,11 @@ public class MenuTests : UITest
         Submit();
         InputHost.Assign(ReInput.controllers.Keyboard, 1);
         InputHost.Tap(1, "Pausa", ReInput.controllers.Keyboard);
-        Engine.Step();
+        Engine.RunFrames(2);
         Assert.False(Find<PauseMenu_Start_CS>().IsOpen);
         Assert.True(G.PlayerUI.isPlaying);
+        Submit("Pausa");
+        Assert.True(Find<PauseMenu_Start_CS>().IsOpen);
     }
 
     [Fact]

@@ -37,6 +37,18 @@ public abstract class UITest : GameTest
         Engine.RunSeconds(1f);
     }
 
+    /// <summary>From the start UI: press start, Play, the track under the cursor, then its normal (or hard) mode.</summary>
+    protected static void ToGarage(bool hard = false)
+    {
+        ToStartUI();
+        Tap("UISubmit");
+        Submit();
+        Submit();
+        Tap("UISubmit");
+        if (hard) Move(0, -1);
+        Submit();
+    }
+
     /// <summary>The UI player presses and releases a button; the frames that see it down and up run.</summary>
     protected static void Tap(string action)
     {
