@@ -165,9 +165,10 @@ public class GameControl_CS : MonoBehaviour
         {
             int coins = _waypoints[_nextWaypoint].coins;
             _nextWaypoint++;
+            // The reward's count-up starts before the coins change, so the HUD counts from the old total.
+            G.InGameUI.Reward(coins);
             AddCoins(coins);
             G.SFXManager.Waypoint();
-            G.InGameUI.Reward(coins);
             G.InGameUI.GetProgressBar().SetWaypoint(NextWaypointDistance());
         }
     }
@@ -183,7 +184,8 @@ public class GameControl_CS : MonoBehaviour
         _airTime += time;
         if (_airTime < MIN_AIR_TIME) return;
 
-        _totalAirTime += time;
+        // A jump counts whole once it is long enough, as its message shows it.
+        _totalAirTime += _airTime - time < MIN_AIR_TIME ? _airTime : time;
         G.InGameUI.GetMessagesController().AddAirTime(_airTime);
         if (!Achievements.AirTimeUnlocked) Achievements.AirTime();
     }

@@ -19,7 +19,7 @@ public class Vehicle_CS : MonoBehaviour
     private float _maxSpeed = 30f;
     [SerializeField]
     [Tooltip("Torque per unit of turn input while airborne.")]
-    private float _turnTorque = 40f;
+    private float _turnTorque = 1f;
     [SerializeField]
     private float _jumpImpulse = 12f;
     [SerializeField]

@@ -1,0 +1,235 @@
+using System.Linq;
+using Rewired;
+using Steamworks;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class RaceControlTests : RaceTest
+{
+    [Fact]
+    public void RaceStart_ShowsTheControlsAtTheFirstGameThenCountsDownToGo()
+    {
+        LoadRace(firstGame: true);
+        ShowsPanel(PanelType.Controls_Start);
+        Assert.True(GC.IsPaused);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(Played("Himalaya"));
+        Assert.Contains("EasyLevelStarted_0", Analytics.Events);
+
+        Press("UISubmit");
+        Engine.RunUntil(() => GC.IsStarted, 10f);
+
+        Assert.Equal("GO!!!", Find<TextMeshProUGUI>("CountDown/Text").text);
+        Assert.True(Played("countdownClip") && Played("countdownGoClip"));
+        Assert.Equal(G.TIME_SCALE, Time.timeScale);
+        Assert.True(G.Player.isPlaying);
+        Assert.Equal(PanelType.HUD, Panels.LastPanel);
+        Assert.False(G.GuiManager.MustShowControlsAtFirstGame);
+    }
+
+    [Fact]
+    public void Pause_StopsTimeAndSoundsUntilResume()
+    {
+        StartRace();
+        InputHost.Tap(1, "Pausa");
+        Engine.Step();
+
+        Assert.True(GC.IsPaused);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(G.MusicManager.GetComponent<AudioLowPassFilter>().enabled);
+        Assert.True(Played("pauseSound"));
+        ShowsPanel(PanelType.Pause);
+
+        Press("UISubmit");
+        Assert.False(GC.IsPaused);
+        Assert.Equal(G.TIME_SCALE, Time.timeScale);
+        Assert.False(G.MusicManager.GetComponent<AudioLowPassFilter>().enabled);
+        Assert.Equal(PanelType.HUD, Panels.LastPanel);
+    }
+
+    [Fact]
+    public void Finish_SavesTheTrackAndShowsTheResults()
+    {
+        StartRace();
+        Car.transform.position = new Vector3(120f, 1.5f, 0f);
+        Engine.RunSeconds(1f);
+        Physics2D.TriggerEnter(Car.GetComponent<Collider2D>(), GameObject.FindWithTag("Finish").GetComponent<Collider2D>());
+
+        Assert.True(GC.IsGameEnded && GC.IsShowingFinish && !GC.IsDestroyed);
+        TrackInfo track = G.DataManager.tracksData[0];
+        Assert.True(track.Completed);
+        Assert.Equal(120, track.BestDistance);
+        Assert.InRange(track.BestTime, 0.9f, 1.1f);
+        Assert.Contains("track_0", SteamUserStats.Achievements);
+        Assert.Contains("EasyLevelCompleted_0", Analytics.Events);
+        Assert.True(Played("fanfareSound"));
+
+        ShowsPanel(PanelType.Finish);
+        Assert.Equal("Congratulation", Find<TextMeshProUGUI>("Finish/Title").text);
+        Assert.Equal("120 ft", Find<Text>("Finish/Distance").text);
+        Assert.Equal("20", Find<Text>("Finish/Money").text);
+        Assert.Equal("Home", Find<Text>("Finish/Retry/Text").text);
+        Assert.Equal(20, G.DataManager.Coins[0]);
+    }
+
+    [Fact]
+    public void Destruction_EndsInGameOverAndRetryReloadsTheTrack()
+    {
+        StartRace();
+        Car.transform.position = new Vector3(80f, 1.5f, 0f);
+        Engine.Step();
+        GameControl_CS first = GC;
+        GameObject.Find("GameControl").SendMessage("DestroyFromBomb");
+        Engine.Step();
+
+        Assert.True(first.IsDestroyed && first.IsGameEnded);
+        Assert.Null(Object.FindObjectOfType<CarControl>());
+        Assert.True(Played("explosion") && Played("gameOverSound"));
+        Assert.Equal(80, G.DataManager.tracksData[0].BestDistance);
+        Assert.False(G.DataManager.tracksData[0].Completed);
+
+        ShowsPanel(PanelType.Finish);
+        Assert.Equal("Game Over", Find<TextMeshProUGUI>("Finish/Title").text);
+        Press("UISubmit");
+        Engine.RunUntil(() => GC != null && GC != first);
+        Assert.False(GC.IsGameEnded);
+        Assert.Equal("Track0_Normal", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void GameOver_UpgradeOpensTheGarageAndReturnsToTheResults()
+    {
+        StartRace();
+        G.DataManager.Coins[0] = 500;
+        GC.DestroyFromBomb();
+        ShowsPanel(PanelType.Finish);
+
+        Press("Upgrade");
+        ShowsPanel(PanelType.Cars);
+        Assert.Equal("Stat0", Selected.name);
+        Press("UISubmit");
+        Assert.Equal(1, G.DataManager.Engine[0]);
+        Assert.Equal(500 - DataManager_CS.GetPriceByLevel(0), G.DataManager.Coins[0]);
+
+        Press("UICancel");
+        ShowsPanel(PanelType.Finish);
+        Assert.Equal("Retry", Selected.name);
+    }
+
+    [Fact]
+    public void Exit_FromThePauseMenuGoesBackToTheStartUI()
+    {
+        StartRace();
+        InputHost.Tap(1, "Pausa");
+        Engine.Step();
+        ShowsPanel(PanelType.Pause);
+        for (int i = 0; i < 3; i++) Press("UIVertical", -1f);
+        Assert.Equal("Exit", Selected.name);
+
+        Press("UISubmit");
+        Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == (int)BuildScene.StartUI);
+        Assert.Null(G.GameControl);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void Distance_PassingTheBestShowsOneRecordAndAWaypointCountsUpItsCoins()
+    {
+        DataInterface_CS.SetInt("track_0_best_distance", 40);
+        DataInterface_CS.Save();
+        StartRace();
+        var record = Find<CentralMessage>("NewRecord");
+        var hudCoins = Find<TextMeshProUGUI>("Coins/Value");
+
+        GC.SetDinstance(45);
+        Engine.Step();
+        Assert.True(record.IsShowing);
+        Engine.RunUntil(() => !record.IsShowing, 10f);
+        GC.SetDinstance(46);
+        Engine.Step();
+        Assert.False(record.IsShowing);
+
+        GC.SetDinstance(50);
+        Engine.Step();
+        Assert.Equal(20, G.DataManager.Coins[0]);
+        Assert.Equal("3", hudCoins.text);
+        Engine.RunSeconds(1.5f);
+        Assert.Equal("20", hudCoins.text);
+        Assert.True(Find<CentralMessage>("Messages/Waypoint").IsShowing);
+        Assert.Equal(150f / RaceScene.FinishX, Find<RectTransform>("ProgressBar/Waypoint").anchorMin.x, 3);
+    }
+
+    [Fact]
+    public void Destruction_CountsOnceAndAFinishAfterItIsIgnored()
+    {
+        StartRace();
+        GC.DestroyFromBomb();
+        GC.DestroyFromBomb();
+        Physics2D.TriggerEnter(Car.GetComponent<Collider2D>(), GameObject.FindWithTag("Finish").GetComponent<Collider2D>());
+
+        Assert.Equal(1, AudioSource.Played.Count(c => c.name == "explosion"));
+        Assert.True(GC.IsDestroyed);
+        Assert.False(G.DataManager.tracksData[0].Completed);
+        ShowsPanel(PanelType.Finish);
+        Assert.Equal("Game Over", Find<TextMeshProUGUI>("Finish/Title").text);
+    }
+
+    [Fact]
+    public void Finish_OnlyRaisesTheBestValues()
+    {
+        DataInterface_CS.SetInt("track_0_best_distance", 250);
+        DataInterface_CS.SetFloat("track_0_best_time", 0.5f);
+        DataInterface_CS.Save();
+        StartRace();
+        Engine.RunSeconds(1f);
+        GC.Finished();
+
+        Assert.Equal(250, G.DataManager.tracksData[0].BestDistance);
+        Assert.Equal(0.5f, G.DataManager.tracksData[0].BestTime);
+    }
+
+    [Fact]
+    public void Pause_IsIgnoredBeforeGoAndAfterTheEnd()
+    {
+        LoadRace();
+        Engine.RunUntil(() => G.PlayerUI.isPlaying && !G.Player.isPlaying);
+        InputHost.Tap(1, "Pausa");
+        Engine.Step();
+        Assert.False(GC.IsPaused);
+
+        Engine.RunUntil(() => GC.IsStarted);
+        GC.Finished();
+        InputHost.Tap(1, "Pausa");
+        Engine.Step();
+        GC.Pause(true);
+        Assert.False(GC.IsPaused);
+        Assert.Equal(G.TIME_SCALE, Time.timeScale);
+    }
+
+    [Fact]
+    public void Tricks_ShowTheirMessagesUnlockTheirAchievementsAndAddUpInTheResults()
+    {
+        StartRace();
+        Ground(false);
+        InputHost.SetAxis(0, "Turn", 1f);
+        Engine.RunUntil(() => Achievements.FrontflipsUnlocked, 5f);
+        InputHost.SetAxis(0, "Turn", 0f);
+        Ground(true);
+        Engine.Step();
+
+        Assert.Contains("frontflip", SteamUserStats.Achievements);
+        Assert.Contains("air_time", SteamUserStats.Achievements);
+        Assert.DoesNotContain("backflip", SteamUserStats.Achievements);
+        Assert.Equal("x1", Find<TextMeshProUGUI>("FrontFlips(Clone)/Value").text);
+        Assert.NotEqual("", Find<TextMeshProUGUI>("AirTime(Clone)/Value").text);
+        GC.Finished();
+        ShowsPanel(PanelType.Finish);
+        Assert.Equal("1", Find<Text>("Finish/FrontFlips").text);
+        Assert.Equal("0", Find<Text>("Finish/BackFlips").text);
+        Assert.Equal("1", Find<Text>("Finish/AirTime").text);
+    }
+}
