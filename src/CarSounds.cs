@@ -58,7 +58,7 @@ public class CarSounds : MonoBehaviour
 				if(_slippery && vehicle.IsOnGround() && !_slipperySound.gameObject.activeInHierarchy){
 					_slipperySound.gameObject.SetActive(true);
 				}
-				else if(_slipperySound.gameObject.activeInHierarchy) {
+				else if(!(_slippery && vehicle.IsOnGround()) && _slipperySound.gameObject.activeInHierarchy) {
 					_slipperySound.gameObject.SetActive(false);
 				}
 				soundpitch += 0.03f;

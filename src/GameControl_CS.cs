@@ -36,6 +36,7 @@ public class GameControl_CS : MonoBehaviour
     private int _trackID;
     private float _timeScale = 1f;
     private int _nextWaypoint;
+    private bool _countingDown;
 
     private int _coins;
     private int _distance;
@@ -78,22 +79,27 @@ public class GameControl_CS : MonoBehaviour
         StartTime = Time.time;
     }
 
-    private IEnumerator Start()
+    private void Start()
     {
         G.MusicManager.PlayMusic(_trackID);
         if (G.DataManager.Difficulty == 0) G.Analytics.EasyLevelStarted(_trackID);
         else G.Analytics.HardLevelStarted(_trackID);
         G.InGameUI.GetProgressBar().SetWaypoint(NextWaypointDistance());
+    }
 
+    private void LateUpdate()
+    {
         // The HUD turns the player on once the first-game controls panel, if any, is closed; the
-        // car is held until the countdown says GO.
-        yield return new WaitUntil(() => G.Player.isPlaying);
+        // car is held until the countdown says GO. Held here, in the frame the player was turned on,
+        // so the car never reads a throttle before GO.
+        if (_countingDown || IsGameEnded || !G.Player.isPlaying) return;
+        _countingDown = true;
         G.Player.isPlaying = false;
-        bool go = false;
-        G.InGameUI.CountDown(() => go = true);
-        yield return new WaitUntil(() => go);
+        G.InGameUI.CountDown(OnGo);
+    }
 
-        if (IsGameEnded) yield break;
+    private void OnGo()
+    {
         IsStarted = true;
         StartTime = Time.time;
         _timeScale = G.TIME_SCALE;

@@ -57,7 +57,12 @@ public class RaceControlTests : RaceTest
         StartRace();
         Car.transform.position = new Vector3(120f, 1.5f, 0f);
         Engine.RunSeconds(1f);
+        InputHost.SetAxis(0, "Move", 1f);
+        Engine.RunFrames(3);
         Physics2D.TriggerEnter(Car.GetComponent<Collider2D>(), GameObject.FindWithTag("Finish").GetComponent<Collider2D>());
+        float speed = Car.GetSpeed();
+        Engine.RunSeconds(0.5f);
+        Assert.Equal(speed, Car.GetSpeed());
 
         Assert.True(GC.IsGameEnded && GC.IsShowingFinish && !GC.IsDestroyed);
         TrackInfo track = G.DataManager.tracksData[0];
@@ -88,6 +93,7 @@ public class RaceControlTests : RaceTest
 
         Assert.True(first.IsDestroyed && first.IsGameEnded);
         Assert.Null(Object.FindObjectOfType<CarControl>());
+        Assert.NotNull(GameObject.Find("Car/Explosion"));
         Assert.True(Played("explosion") && Played("gameOverSound"));
         Assert.Equal(80, G.DataManager.tracksData[0].BestDistance);
         Assert.False(G.DataManager.tracksData[0].Completed);
@@ -139,12 +145,15 @@ public class RaceControlTests : RaceTest
     [Fact]
     public void Distance_PassingTheBestShowsOneRecordAndAWaypointCountsUpItsCoins()
     {
-        DataInterface_CS.SetInt("track_0_best_distance", 40);
-        DataInterface_CS.Save();
-        StartRace();
+        StartRace(() =>
+        {
+            TrackInfo track = G.DataManager.tracksData[0];
+            track.BestDistance = 40;
+        });
         var record = Find<CentralMessage>("NewRecord");
         var hudCoins = Find<TextMeshProUGUI>("Coins/Value");
 
+        Assert.Equal(40f / RaceScene.FinishX, Find<RectTransform>("ProgressBar/Best").anchorMin.x, 3);
         GC.SetDinstance(45);
         Engine.Step();
         Assert.True(record.IsShowing);
@@ -181,10 +190,12 @@ public class RaceControlTests : RaceTest
     [Fact]
     public void Finish_OnlyRaisesTheBestValues()
     {
-        DataInterface_CS.SetInt("track_0_best_distance", 250);
-        DataInterface_CS.SetFloat("track_0_best_time", 0.5f);
-        DataInterface_CS.Save();
-        StartRace();
+        StartRace(() =>
+        {
+            TrackInfo track = G.DataManager.tracksData[0];
+            track.BestDistance = 250;
+            track.BestTime = 0.5f;
+        });
         Engine.RunSeconds(1f);
         GC.Finished();
 
@@ -231,5 +242,66 @@ public class RaceControlTests : RaceTest
         Assert.Equal("1", Find<Text>("Finish/FrontFlips").text);
         Assert.Equal("0", Find<Text>("Finish/BackFlips").text);
         Assert.Equal("1", Find<Text>("Finish/AirTime").text);
+    }
+
+    [Fact]
+    public void Options_FromThePauseMenuSaveVolumesToggleVibrationAndLeadToControlsAndCredits()
+    {
+        StartRace();
+        var hum = new GameObject("Hum", typeof(SFX_Element_CS)).GetComponent<SFX_Element_CS>();
+        AudioSource source = hum.GetComponent<AudioSource>();
+        source.clip = AudioClip.Create("Hum", 60f);
+        hum.Play();
+        G.SFXManager.Volume = 0.5f;
+        Assert.Equal(0.5f, source.volume);
+
+        InputHost.Tap(1, "Pausa");
+        Engine.Step();
+        Assert.False(source.isPlaying);
+        ShowsPanel(PanelType.Pause);
+        Press("UIVertical", -1f);
+        Press("UIVertical", -1f);
+        Press("UISubmit");
+        ShowsPanel(PanelType.Options);
+        Assert.True(hum == null);
+        Assert.False(source.isPlaying);
+
+        Press("UIHorizontal", -1f);
+        Assert.Equal(0.9f, DataInterface_CS.GetFloat("SFX_Volume"), 3);
+        Press("UIVertical", -1f);
+        Press("UIVertical", -1f);
+        Press("UISubmit");
+        Assert.Equal("Vibration : OFF", Find<Text>("Options/Rumble").text);
+        Assert.False(G.RewiredManager.CanRumble);
+        foreach (string link in new[] { "Controls", "Credits" })
+        {
+            Press("UIVertical", -1f);
+            Press("UISubmit");
+            ShowsPanel((PanelType)System.Enum.Parse(typeof(PanelType), link));
+            Press("UICancel");
+            ShowsPanel(PanelType.Options);
+            Assert.Equal(link, Selected.name);
+        }
+        Press("UICancel");
+        ShowsPanel(PanelType.Pause);
+        Assert.True(GC.IsPaused);
+    }
+
+    [Fact]
+    public void MissingController_ShowsTheNoticeUntilAControllerIsBack()
+    {
+        StartRace();
+        Joystick pad = InputHost.ConnectJoystick("Xbox One Controller", 0, 1);
+        var notice = Find<CanvasGroup>("NoController");
+        Assert.Equal(0f, notice.alpha);
+
+        InputHost.Disconnect(pad);
+        Engine.RunSeconds(1f);
+        Assert.Equal(1f, notice.alpha);
+        Assert.Equal(200f, Find<RectTransform>("NoController/Panel").anchoredPosition.y);
+
+        InputHost.ConnectJoystick("Xbox One Controller", 0, 1);
+        Engine.RunSeconds(1f);
+        Assert.Equal(0f, notice.alpha);
     }
 }

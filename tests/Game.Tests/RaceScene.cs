@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A track scene as its scene file holds it: the race controller with its waypoints, the car (wheels,
-/// sounds, bomb), its control, the following camera, start, finish line and ground, and the in-game UI
+/// sounds, bomb), its control, the following camera, start, finish line, a fuel pickup and ground, and the in-game UI
 /// (HUD, pause, options, controls, credits, finish, garage and first-game controls panels, splats,
 /// cleaner, no-controller notice). The stand-in physics has no collision response, so the car body
 /// floats (gravity scale 0) and the wheels ride with it (not simulated), as the scene's joints would.
@@ -104,6 +104,10 @@ public static class RaceScene
         finish.GetComponent<BoxCollider2D>().isTrigger = true;
         finish.GetComponent<FinishLine>().fireworks = Go("Fireworks", finish.transform);
         finish.GetComponent<FinishLine>().fireworks.SetActive(false);
+        var fuel = Go("Fuel", null, typeof(BoxCollider2D), typeof(TimerAdd_CS));
+        fuel.transform.position = new Vector3(100f, 1.5f, 0f);
+        fuel.GetComponent<BoxCollider2D>().isTrigger = true;
+        fuel.GetComponent<TimerAdd_CS>().Set("_timeToBomb", Engine.Prefab("TimeToBomb", typeof(MoveTimeToBomb)).GetComponent<MoveTimeToBomb>());
         var ground = Go("Ground", null, typeof(BoxCollider2D));
         ground.layer = 8;
         ground.GetComponent<BoxCollider2D>().size = new Vector2(2000f, 1f);
