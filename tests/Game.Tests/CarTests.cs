@@ -61,17 +61,18 @@ public class CarTests : RaceTest
         Engine.Step();
         Assert.True(Played("gasolineDanger"));
         Assert.InRange(Find<RectTransform>("Dashboard/FuelNeedle").eulerAngles.z, 180f, 186f);
-        Assert.InRange(Find<TMPro.TextMeshProUGUI>("Timer/Text").text, "00:29", "00:30");
+        Assert.InRange(Find<TextMeshProUGUI>("Timer/Text").text, "00:29", "00:30");
         Assert.True(Find<HUD_KamikazeIndicator_CS>("Kamikaze").IsShowing);
         InputHost.SetAxis(0, "Move", 1f);
         Engine.RunSeconds(0.5f);
         Assert.Equal(0f, Car.GetSpeed());
 
         Touch(fuel);
+        Touch(fuel, Car.GetComponentInChildren<ColliderCheck>());
         Engine.Step();
         Assert.Equal(30f, GC.Fuel, 0);
         Assert.True(fuel == null);
-        Assert.NotNull(GameObject.Find("TimeToBomb(Clone)"));
+        Assert.Single(Object.FindObjectsOfType<MoveTimeToBomb>());
         Engine.RunSeconds(1f);
         Assert.True(Car.GetSpeed() > 0f);
         Assert.False(Find<HUD_KamikazeIndicator_CS>("Kamikaze").IsShowing);

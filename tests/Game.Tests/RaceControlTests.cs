@@ -127,16 +127,19 @@ public class RaceControlTests : RaceTest
     }
 
     [Fact]
-    public void Exit_FromThePauseMenuGoesBackToTheStartUI()
+    public void PauseMenu_RetryReloadsTheTrackAndExitGoesBackToTheStartUI()
     {
         StartRace();
-        InputHost.Tap(1, "Pausa");
-        Engine.Step();
-        ShowsPanel(PanelType.Pause);
-        for (int i = 0; i < 3; i++) Press("UIVertical", -1f);
-        Assert.Equal("Exit", Selected.name);
-
-        Press("UISubmit");
+        GameControl_CS first = GC;
+        foreach (string choice in new[] { "Retry", "Exit" })
+        {
+            InputHost.Tap(1, "Pausa");
+            Engine.Step();
+            ShowsPanel(PanelType.Pause);
+            while (Selected.name != choice) Press("UIVertical", -1f);
+            Press("UISubmit");
+            if (choice == "Retry") Engine.RunUntil(() => GC != null && GC != first && GC.IsStarted);
+        }
         Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == (int)BuildScene.StartUI);
         Assert.Null(G.GameControl);
         Assert.Equal(1f, Time.timeScale);
@@ -188,10 +191,15 @@ public class RaceControlTests : RaceTest
     }
 
     [Fact]
-    public void Finish_OnlyRaisesTheBestValues()
+    public void Finish_OnlyRaisesTheBestValuesAndTheLastTrackCompletesTheGame()
     {
         StartRace(() =>
         {
+            for (int i = 1; i < G.DataManager.tracksData.Length; i++)
+            {
+                TrackInfo other = G.DataManager.tracksData[i];
+                other.Completed = true;
+            }
             TrackInfo track = G.DataManager.tracksData[0];
             track.BestDistance = 250;
             track.BestTime = 0.5f;
@@ -201,6 +209,8 @@ public class RaceControlTests : RaceTest
 
         Assert.Equal(250, G.DataManager.tracksData[0].BestDistance);
         Assert.Equal(0.5f, G.DataManager.tracksData[0].BestTime);
+        Assert.Contains("all_tracks_completed", SteamUserStats.Achievements);
+        Assert.Contains("GameCompleted", Analytics.Events);
     }
 
     [Fact]
