@@ -319,7 +319,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Engine).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !IsSerializable(f.FieldType)) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !IsSerializable(f.FieldType)) continue;
                     if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
@@ -333,7 +333,7 @@ namespace UnityEngine
             if (t.IsArray) return IsSerializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
             if (t.IsValueType) return true;
-            return (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsGenericType;
+            return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericType;
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)
