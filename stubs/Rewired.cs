@@ -56,7 +56,6 @@ namespace Rewired
 
         internal Joystick(int id, string name) : base(id, name, ControllerType.Joystick) { }
 
-        public int vibrationMotorCount { get { return m_Level.Length; } }
 
         public void SetVibration(int motorIndex, float motorLevel, float duration, bool stopOtherMotors)
         {
@@ -66,7 +65,6 @@ namespace Rewired
             m_TimeLeft[motorIndex] = duration > 0f ? duration : float.PositiveInfinity;
         }
 
-        public float GetVibration(int motorIndex) { return m_Level[motorIndex]; }
 
         public void StopVibration()
         {
@@ -111,7 +109,6 @@ namespace Rewired
 
         public bool GetButton(string actionName) { return Cur(actionName) != 0f; }
         public bool GetButtonDown(string actionName) { return Cur(actionName) != 0f && Prev(actionName) == 0f; }
-        public bool GetButtonUp(string actionName) { return Cur(actionName) == 0f && Prev(actionName) != 0f; }
         public float GetAxis(string actionName) { return Cur(actionName); }
         public float GetAxisPrev(string actionName) { return Prev(actionName); }
 
@@ -172,7 +169,6 @@ namespace Rewired
         internal static Keyboard s_Keyboard = new Keyboard();
         internal static Controller s_LastActive;
 
-        public static bool isReady { get { return true; } }
         public static PlayerHelper players { get; } = new PlayerHelper();
         public static ControllerHelper controllers { get; } = new ControllerHelper();
 
@@ -196,8 +192,6 @@ namespace Rewired
 
         public sealed class PlayerHelper
         {
-            public int playerCount { get { return s_Players.Count; } }
-            public IList<Player> Players { get { return s_Players.AsReadOnly(); } }
 
             /// <summary>The player with this id, created on the first request.</summary>
             public Player GetPlayer(int playerId)
@@ -308,8 +302,6 @@ namespace Rewired
 
         public static float VibrationLevel(Joystick joystick, int motor) { return joystick.m_Level[motor]; }
 
-        /// <summary>Seconds left on the motor's vibration (infinity for an endless one, 0 when still).</summary>
-        public static float VibrationTimeLeft(Joystick joystick, int motor) { return joystick.m_TimeLeft[motor]; }
 
         /// <summary>Whether the player's maps of that category and layout were last set enabled by SetMapsEnabled.</summary>
         public static bool IsLayoutEnabled(int playerId, string category, string layout)

@@ -138,7 +138,6 @@ namespace UnityEngine
 
     public sealed class AudioLowPassFilter : Behaviour
     {
-        public float cutoffFrequency { get; set; } = 5000f;
     }
 
     /// <summary>A system plays while it emits (looping, or for its duration) and until its last particles,
@@ -168,14 +167,11 @@ namespace UnityEngine
             public float duration { get { return m_System.m_Duration; } set { m_System.m_Duration = value; } }
             public bool loop { get { return m_System.m_Loop; } set { m_System.m_Loop = value; } }
             public bool playOnAwake { get { return m_System.m_PlayOnAwake; } set { m_System.m_PlayOnAwake = value; } }
-            public float startLifetimeMultiplier { get { return m_System.m_Lifetime; } set { m_System.m_Lifetime = value; } }
         }
 
         public struct TextureSheetAnimationModule
         {
             internal ParticleSystem m_System;
-            public int spriteCount { get { return m_System.m_Sprites.Count; } }
-            public Sprite GetSprite(int index) { return m_System.m_Sprites[index]; }
 
             public void SetSprite(int index, Sprite sprite)
             {
@@ -190,9 +186,6 @@ namespace UnityEngine
         public bool enableEmission { get { return m_Emission; } set { m_Emission = value; } }
 
         public bool isPlaying { get { Observe(); return m_Playing && !m_Paused; } }
-        public bool isPaused { get { Observe(); return m_Paused; } }
-        public bool isStopped { get { Observe(); return !m_Playing; } }
-        public bool isEmitting { get { Observe(); return m_Emitting && !m_Paused && m_Emission; } }
 
         public void Play(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.PlayOne(); }
         public void Stop(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.StopOne(); }
@@ -279,12 +272,8 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { m_Values[name] = value; }
         public bool GetBool(string name) { return Get<bool>(name); }
-        public void SetTrigger(string name) { m_Values[name] = true; }
-        public void ResetTrigger(string name) { m_Values[name] = false; }
         public void SetFloat(string name, float value) { m_Values[name] = value; }
         public float GetFloat(string name) { return Get<float>(name); }
-        public void SetInteger(string name, int value) { m_Values[name] = value; }
-        public int GetInteger(string name) { return Get<int>(name); }
     }
 
     public class Renderer : Component
@@ -297,7 +286,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public bool isVisible { get { return m_Visible; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         // After LateUpdate: a live enabled renderer is visible when its bounds touch a live camera's view.
@@ -320,7 +308,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public Color color { get; set; } = Color.white;
 
         public override Bounds bounds

@@ -326,7 +326,6 @@ namespace UnityEngine
             m_Invokes = new List<Engine.InvokeTimer>();
         }
 
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 

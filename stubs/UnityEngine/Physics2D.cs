@@ -171,7 +171,6 @@ namespace UnityEngine
         public Collider2D collider { get; }
         public Collider2D otherCollider { get; }
         public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
-        public Rigidbody2D otherRigidbody { get { return otherCollider.attachedRigidbody; } }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public Vector2 relativeVelocity { get; }
@@ -193,7 +192,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = -1;
 
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
         public static bool queriesHitTriggers { get; set; } = true;
@@ -236,13 +234,11 @@ namespace UnityEngine
         /// <summary>Raises OnTriggerEnter2D on both sides; the pair then gets OnTriggerStay2D every fixed step
         /// until TriggerExit or until either collider stops being live (which raises the exit).</summary>
         public static void TriggerEnter(Collider2D a, Collider2D b) { Enter(a, b, true); }
-        public static void TriggerStay(Collider2D a, Collider2D b) { Raise(a, b, true, "Stay"); }
         public static void TriggerExit(Collider2D a, Collider2D b) { Leave(a, b, true); }
 
         /// <summary>Raises OnCollisionEnter2D on both sides, each with the collision seen from that side;
         /// OnCollisionStay2D follows every fixed step until CollisionExit or either collider stops being live.</summary>
         public static void CollisionEnter(Collider2D a, Collider2D b) { Enter(a, b, false); }
-        public static void CollisionStay(Collider2D a, Collider2D b) { Raise(a, b, false, "Stay"); }
         public static void CollisionExit(Collider2D a, Collider2D b) { Leave(a, b, false); }
 
         static Contact Find(Collider2D a, Collider2D b, bool trigger)
@@ -281,11 +277,6 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             return Cast(origin, Vector2.zero, direction, distance, layerMask).FirstOrDefault();
-        }
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Cast(origin, Vector2.zero, direction, distance, layerMask);
         }
 
         public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)

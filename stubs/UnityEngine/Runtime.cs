@@ -16,9 +16,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; internal set; }
-        public static float fixedDeltaTime { get { return Engine.FrameTime; } set { } }
 
         public static float timeScale
         {
@@ -52,10 +50,8 @@ namespace UnityEngine
         internal static void Clear() { Lines.Clear(); }
 
         public static void Log(object message) { Add("", message); }
-        public static void LogWarning(object message) { Add("[Warning] ", message); }
         public static void LogError(object message) { Add("[Error] ", message); }
         public static void LogException(Exception e) { Add("[Exception] ", e); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
     }
 
     public static class Application
@@ -123,7 +119,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 
         public static int NameToLayer(string name) { return Array.IndexOf(s_Names, name); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] ?? "" : ""; }
 
         public static int GetMask(params string[] names)
         {

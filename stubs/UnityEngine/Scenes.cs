@@ -54,8 +54,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return m_Data?.name; } }
         public int buildIndex { get { return m_Data == null ? -1 : m_Data.buildIndex; } }
         public bool isLoaded { get { return m_Data != null && m_Data.loaded; } }
-        public bool IsValid() { return m_Data != null; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
         public GameObject[] GetRootGameObjects() { return Engine.ObjectsOf(m_Data).ToArray(); }
 
         public static bool operator ==(Scene a, Scene b) { return a.m_Data == b.m_Data; }
@@ -94,8 +92,6 @@ namespace UnityEngine.SceneManagement
             s_Loaded.Add(s_Active);
         }
 
-        public static int sceneCount { get { return s_Loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return s_BuildList.Count; } }
 
         public static Scene GetActiveScene() { return new Scene(s_Active); }
 
@@ -106,7 +102,6 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
-        public static Scene GetSceneAt(int index) { return new Scene(s_Loaded[index]); }
         public static Scene GetSceneByName(string name) { return new Scene(s_Loaded.FirstOrDefault(s => s.name == name)); }
         public static Scene GetSceneByBuildIndex(int index) { return new Scene(s_Loaded.FirstOrDefault(s => s.buildIndex == index)); }
 

@@ -140,41 +140,36 @@ namespace UnityEngine.UI
     }
 
     /// <summary>A horizontal slider: value clamped to [minValue, maxValue], onValueChanged only on a change;
-    /// left/right moves step it by 1 (whole numbers) or a tenth of the range, unless a neighbour lies that way.</summary>
+    /// left/right moves step it by a tenth of the range, unless a neighbour lies that way.</summary>
     [RequireComponent(typeof(RectTransform))]
     public class Slider : Selectable
     {
         public class SliderEvent : UnityEvent<float> { }
 
         float _value, _min, _max = 1f;
-        bool _whole;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-        public float value { get { return _value; } set { Set(value, true); } }
-        public float minValue { get { return _min; } set { _min = value; Set(_value, true); } }
-        public float maxValue { get { return _max; } set { _max = value; Set(_value, true); } }
-        public bool wholeNumbers { get { return _whole; } set { _whole = value; Set(_value, true); } }
+        public float value { get { return _value; } set { Set(value); } }
+        public float minValue { get { return _min; } set { _min = value; Set(_value); } }
+        public float maxValue { get { return _max; } set { _max = value; Set(_value); } }
 
-        public void SetValueWithoutNotify(float input) { Set(input, false); }
-
-        void Set(float input, bool sendCallback)
+        void Set(float input)
         {
             float v = Mathf.Clamp(input, _min, _max);
-            if (_whole) v = Mathf.Round(v);
             if (v == _value) return;
             _value = v;
-            if (sendCallback) onValueChanged.Invoke(v);
+            onValueChanged.Invoke(v);
         }
 
-        float stepSize { get { return _whole ? 1f : (_max - _min) * 0.1f; } }
+        float stepSize { get { return (_max - _min) * 0.1f; } }
 
         public override void OnMove(AxisEventData eventData)
         {
             if (IsActive() && IsInteractable() && eventData.moveDir == MoveDirection.Left && FindSelectableOnLeft() == null)
-                Set(_value - stepSize, true);
+                Set(_value - stepSize);
             else if (IsActive() && IsInteractable() && eventData.moveDir == MoveDirection.Right && FindSelectableOnRight() == null)
-                Set(_value + stepSize, true);
+                Set(_value + stepSize);
             else base.OnMove(eventData);
         }
     }
