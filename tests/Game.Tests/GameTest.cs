@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -25,6 +26,11 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
     }
+
+    /// <summary>
+    /// Whether a clip was started on any audio source.
+    /// </summary>
+    protected static bool Played(string clip) { return AudioSource.Played.Any(c => c != null && c.name == clip); }
 
     /// <summary>
     /// Boots as the game does, through the boot scene, until the given scene is active.

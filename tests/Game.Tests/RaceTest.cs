@@ -62,7 +62,6 @@ public abstract class RaceTest : GameTest
         Engine.RunUntil(() => Panels.LastPanel == type && Panels.GetPanel(type).IsOpen && G.PlayerUI.isPlaying, 10f);
     }
 
-    protected static bool Played(string clip) { return AudioSource.Played.Any(c => c != null && c.name == clip); }
 
     /// <summary>A track piece: a trigger box at x on the ground line, with the scripts given.</summary>
     protected static GameObject Piece(string name, float x, params Type[] scripts)

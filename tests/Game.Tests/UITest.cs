@@ -88,5 +88,4 @@ public abstract class UITest : GameTest
 
     protected static float Alpha(Component c) { return c.GetComponent<CanvasGroup>().alpha; }
 
-    protected static bool Played(string clip) { return AudioSource.Played.Any(c => c.name == clip); }
 }
