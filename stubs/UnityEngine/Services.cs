@@ -114,78 +114,13 @@ namespace UnityEngine.U2D
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum UserState { Online, OnlineAndAway, OnlineAndBusy, Offline, Playing }
-    public enum UserScope { Global, FriendsOnly }
-    public enum TimeScope { Today, Week, AllTime }
-
-    public struct Range
-    {
-        public int from, count;
-        public Range(int fromValue, int valueCount) { from = fromValue; count = valueCount; }
-    }
-
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-        bool isFriend { get; }
-        UserState state { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
-    {
-        void Authenticate(Action<bool> callback);
-        void LoadFriends(Action<bool> callback);
-        IUserProfile[] friends { get; }
-        bool authenticated { get; }
-        bool underage { get; }
-    }
-
-    public interface IAchievement
-    {
-        void ReportProgress(Action<bool> callback);
-        string id { get; set; }
-        double percentCompleted { get; set; }
-        bool completed { get; }
-        bool hidden { get; }
-        DateTime lastReportedDate { get; }
-    }
-
-    public interface IAchievementDescription
-    {
-        string id { get; set; }
-        string title { get; }
-        string achievedDescription { get; }
-        string unachievedDescription { get; }
-        bool hidden { get; }
-        int points { get; }
-    }
-
-    public interface IScore
-    {
-        void ReportScore(Action<bool> callback);
-        string leaderboardID { get; set; }
-        long value { get; set; }
-        DateTime date { get; }
-        string formattedValue { get; }
-        string userID { get; }
-        int rank { get; }
-    }
-
-    public interface ILeaderboard
-    {
-        void SetUserFilter(string[] userIDs);
-        void LoadScores(Action<bool> callback);
-        bool loading { get; }
-        string id { get; set; }
-        UserScope userScope { get; set; }
-        Range range { get; set; }
-        TimeScope timeScope { get; set; }
-        IScore localUserScore { get; }
-        uint maxRange { get; }
-        IScore[] scores { get; }
-        string title { get; }
-    }
+    // The game names these only as types, in the members of ISocialPlatform that it implements.
+    public interface IUserProfile { }
+    public interface ILocalUser : IUserProfile { }
+    public interface IAchievement { }
+    public interface IAchievementDescription { }
+    public interface IScore { }
+    public interface ILeaderboard { }
 
     public interface ISocialPlatform
     {
