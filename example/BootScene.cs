@@ -40,6 +40,7 @@ public static class BootScene
         eventSystem.transform.SetParent(gui.transform);
 
         var music = new GameObject("MusicManager", typeof(AudioSource), typeof(AudioLowPassFilter));
+        music.GetComponent<AudioSource>().loop = true;
         music.AddComponent<MusicManager>().Set("_intro", new[] { Clip("Intro0"), Clip("Intro1"), Clip("Intro2"), Clip("Intro3") })
             .Set("_menu", Clip("Menu")).Set("_himalaya", Clip("Himalaya")).Set("_treasureIsland", Clip("TreasureIsland"))
             .Set("_jungle", Clip("Jungle")).Set("_moon", Clip("Moon")).Set("_newYork", Clip("NewYork"));

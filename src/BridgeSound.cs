@@ -4,12 +4,14 @@ public class BridgeSound : MonoBehaviour {
     private AudioSource source;
     private BridgeVolume_CS bridgeVolume;
     void Start () {
+        bridgeVolume = GetComponentInParent<BridgeVolume_CS>();
 	}
 	
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        // A collision with a car or wheel tag is detected, but no action is taken yet.
+        // A car or wheel touching the bridge starts its sound.
         if (collision.collider.gameObject.tag == "Car" || collision.collider.gameObject.tag == "CarWheel") {
+            bridgeVolume.StartSound();
         }
     }
 
@@ -17,6 +19,7 @@ public class BridgeSound : MonoBehaviour {
     {
         // Only the car tag is checked on exit, not the wheel tag.
         if (collision.collider.gameObject.tag == "Car") {
+            bridgeVolume.StopSound();
         }
     }
 }

@@ -5,8 +5,9 @@ using UnityEngine;
 
 /// <summary>
 /// The game's key/value save store: bools, ints and floats kept in memory, loaded from and saved to one
-/// plain file under Application.persistentDataPath. A key never set reads false, 0 or 0f, and the store
-/// can be used before Load has finished.
+/// plain file under Application.persistentDataPath. A key never set reads false, 0 or 0f. The store can be
+/// used before Load: its first use reads the save file, so the scripts that read it in Awake (the volumes)
+/// get the saved values.
 /// </summary>
 public static class DataInterface_CS
 {
@@ -18,6 +19,8 @@ public static class DataInterface_CS
 
     public static bool IsReady { get; private set; }
 
+    private static bool _fileRead;
+
     private static string FilePath { get { return Path.Combine(Application.persistentDataPath, FILE_NAME); } }
 
     /// <summary>
@@ -26,6 +29,7 @@ public static class DataInterface_CS
     public static void Initialize()
     {
         IsReady = false;
+        _fileRead = false;
         _bools.Clear();
         _ints.Clear();
         _floats.Clear();
@@ -37,6 +41,15 @@ public static class DataInterface_CS
     /// </summary>
     public static void Load()
     {
+        _fileRead = false;
+        ReadFile();
+        IsReady = true;
+    }
+
+    private static void ReadFile()
+    {
+        if (_fileRead) return;
+        _fileRead = true;
         if (File.Exists(FilePath))
         {
             foreach (string line in File.ReadAllLines(FilePath))
@@ -52,11 +65,11 @@ public static class DataInterface_CS
                 }
             }
         }
-        IsReady = true;
     }
 
     public static void Save()
     {
+        ReadFile();
         var lines = new List<string>();
         foreach (var pair in _bools) lines.Add("b\t" + pair.Key + "\t" + (pair.Value ? "1" : "0"));
         foreach (var pair in _ints) lines.Add("i\t" + pair.Key + "\t" + pair.Value.ToString(CultureInfo.InvariantCulture));
@@ -68,39 +81,46 @@ public static class DataInterface_CS
 
     public static bool Haskey(string key)
     {
+        ReadFile();
         return _bools.ContainsKey(key) || _ints.ContainsKey(key) || _floats.ContainsKey(key);
     }
 
     public static bool GetBool(string key)
     {
+        ReadFile();
         bool value;
         return _bools.TryGetValue(key, out value) && value;
     }
 
     public static void SetBool(string key, bool value)
     {
+        ReadFile();
         _bools[key] = value;
     }
 
     public static int GetInt(string key)
     {
+        ReadFile();
         int value;
         return _ints.TryGetValue(key, out value) ? value : 0;
     }
 
     public static void SetInt(string key, int value)
     {
+        ReadFile();
         _ints[key] = value;
     }
 
     public static float GetFloat(string key)
     {
+        ReadFile();
         float value;
         return _floats.TryGetValue(key, out value) ? value : 0f;
     }
 
     public static void SetFloat(string key, float value)
     {
+        ReadFile();
         _floats[key] = value;
     }
 }

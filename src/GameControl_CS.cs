@@ -26,13 +26,18 @@ public class GameControl_CS : MonoBehaviour
     /// Air time, in the HUD's half-speed seconds, from which a jump shows its air time and counts.
     /// </summary>
     private const float MIN_AIR_TIME = 0.5f;
-    private const float SKULL_FILL_TIME = 2f;
+    /// <summary>
+    /// The bomb goes off 4 real seconds after the fuel runs out; the skull fills over twice the time
+    /// it is given, in the race's scaled time, so it is full as the car explodes.
+    /// </summary>
+    private const float SKULL_FILL_TIME = 4f * G.TIME_SCALE / 2f;
     private const float FINISH_PANEL_DELAY = 2f;
 
     [SerializeField]
     private Waypoint[] _waypoints = new Waypoint[0];
 
     private CarBomb_CS _bomb;
+    private CarBombSoundDeactivator_CS _bombSound;
     private int _trackID;
     private float _timeScale = 1f;
     private int _nextWaypoint;
@@ -56,7 +61,12 @@ public class GameControl_CS : MonoBehaviour
     public bool IsFirstRun { get; private set; }
     public bool IsShowingFinish { get; private set; }
     public bool IsStarted { get; private set; }
-    public float StartTime { get; private set; }
+    private float _startTime;
+
+    /// <summary>
+    /// The scaled time of GO; until then the current time, so the race clock reads 0.
+    /// </summary>
+    public float StartTime { get { return IsStarted ? _startTime : Time.time; } }
 
     /// <summary>
     /// Seconds left on the car's bomb timer (0-30).
@@ -66,17 +76,17 @@ public class GameControl_CS : MonoBehaviour
     /// <summary>
     /// Race time as the HUD shows it: half the scaled time since GO, since the race runs at double speed.
     /// </summary>
-    public float RaceTime { get { return IsStarted ? (Time.time - StartTime) / G.TIME_SCALE : 0f; } }
+    public float RaceTime { get { return (Time.time - StartTime) / G.TIME_SCALE; } }
 
     private void Awake()
     {
         Instance = this;
         Car = FindObjectOfType<Vehicle_CS>();
         _bomb = Car.GetComponentInChildren<CarBomb_CS>();
+        _bombSound = _bomb.GetComponent<CarBombSoundDeactivator_CS>();
         _trackID = G.DataManager.LastTrackID;
         _bestDistance = G.DataManager.tracksData[_trackID].BestDistance;
         IsFirstRun = _bestDistance == 0;
-        StartTime = Time.time;
     }
 
     private void Start()
@@ -101,21 +111,19 @@ public class GameControl_CS : MonoBehaviour
     private void OnGo()
     {
         IsStarted = true;
-        StartTime = Time.time;
+        _startTime = Time.time;
         _timeScale = G.TIME_SCALE;
         if (!IsPaused) Time.timeScale = _timeScale;
         G.Player.isPlaying = true;
+        // The bomb ticks from GO, pausing with the game.
+        _bombSound.setWorking(true);
     }
 
     private void Update()
     {
         if (IsGameEnded) return;
 
-        if (!IsPaused && IsStarted && G.PlayerUI.isPlaying && G.PlayerUI.GetButtonDown("Pausa"))
-        {
-            Pause(true);
-            G.InGameUI.ShowPanel(PanelType.Pause);
-        }
+        if (G.PlayerUI.isPlaying && G.PlayerUI.GetButtonDown("Pausa")) OpenPauseMenu();
 
         HUD_KamikazeIndicator_CS skull = G.InGameUI.GetKamikazeIndicator();
         if (Fuel <= 0f && _bomb != null) skull.ShowSkull(SKULL_FILL_TIME);
@@ -128,6 +136,17 @@ public class GameControl_CS : MonoBehaviour
     }
 
     #region Pause
+
+    /// <summary>
+    /// Pauses the race and opens the pause menu, as the Pausa button does: only between GO and the
+    /// end, and not while already paused.
+    /// </summary>
+    public void OpenPauseMenu()
+    {
+        if (IsPaused || !IsStarted || IsGameEnded) return;
+        Pause(true);
+        G.InGameUI.ShowPanel(PanelType.Pause);
+    }
 
     /// <summary>
     /// Stops time, pauses the sounds and muffles the music, or brings them back. Ignored once the race
@@ -282,6 +301,8 @@ public class GameControl_CS : MonoBehaviour
         IsGameEnded = true;
         IsShowingFinish = true;
         G.InGameUI.StopCountDown();
+        _bombSound.setWorking(false);
+        _bombSound.GetComponent<AudioSource>().Stop();
 
         TrackInfo track = G.DataManager.tracksData[_trackID];
         if (_distance > track.BestDistance) track.BestDistance = _distance;

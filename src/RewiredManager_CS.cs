@@ -150,6 +150,8 @@ public class RewiredManager_CS : MonoBehaviour
     {
         if (player.controllers.joystickCount > 0 || player.controllers.hasKeyboard) return;
 
+        // In a race the game pauses under the notice, and the player resumes from the pause menu.
+        if (G.GameControl != null) G.GameControl.OpenPauseMenu();
         if (G.InGameUI != null) G.InGameUI.ShowMissingController(true);
         StartUI_Controller_CS startUI = FindObjectOfType<StartUI_Controller_CS>();
         if (startUI != null) startUI.SendMessage("OnNoController");

@@ -79,7 +79,8 @@ namespace Rewired
         }
     }
 
-    /// <summary>A player: actions by name, read as sampled at the start of the frame; all read 0 while it is not playing.</summary>
+    /// <summary>A player: actions by name, read as sampled at the start of the frame; all read 0 while it is not playing,
+    /// and an action last set from a controller since disconnected reads 0.</summary>
     public class Player
     {
         sealed class ActionState
@@ -104,7 +105,7 @@ namespace Rewired
         public bool isPlaying { get; set; } = true;
         public ControllerHelper controllers { get; }
 
-        float Cur(string a) { return isPlaying && _actions.TryGetValue(a, out ActionState s) ? s.cur : 0f; }
+        float Cur(string a) { return isPlaying && _actions.TryGetValue(a, out ActionState s) && s.source.isConnected ? s.cur : 0f; }
         float Prev(string a) { return isPlaying && _actions.TryGetValue(a, out ActionState s) ? s.prev : 0f; }
 
         public bool GetButton(string actionName) { return Cur(actionName) != 0f; }

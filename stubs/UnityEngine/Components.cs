@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's audio, particle, animator, renderer and camera components (AudioSource,
 // AudioClip, AudioLowPassFilter, ParticleSystem, Animator, Renderer, SpriteRenderer, LineRenderer, Camera,
 // Texture, RenderTexture): state only, no output. Sounds play for their clip's length in unscaled time,
-// particle systems emit and die out in scaled time, renderers get OnBecameVisible/OnBecameInvisible from the
-// cameras' orthographic views, and the camera converts between world, viewport and screen points.
+// particle systems emit and die out in scaled time, animators run the animation events a scene gives them,
+// renderers get OnBecameVisible/OnBecameInvisible from the cameras' orthographic views, and the camera
+// converts between world, viewport and screen points.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +21,8 @@ namespace UnityEngine
                 foreach (AudioSource a in AudioSource.s_All.ToArray()) a.Advance(Time.unscaledDeltaTime);
                 ParticleSystem.s_All.RemoveAll(p => p.m_Destroyed);
                 foreach (ParticleSystem p in ParticleSystem.s_All.ToArray()) p.Advance(Time.deltaTime);
+                Animator.s_All.RemoveAll(a => a.m_Destroyed);
+                foreach (Animator a in Animator.s_All.ToArray()) a.Advance();
             };
             Engine.LateHooks += Renderer.UpdateVisibility;
             Engine.ResetHooks += () =>
@@ -27,6 +30,7 @@ namespace UnityEngine
                 AudioSource.s_All.Clear();
                 AudioSource.Played.Clear();
                 ParticleSystem.s_All.Clear();
+                Animator.s_All.Clear();
                 Renderer.s_All.Clear();
                 Camera.s_All.Clear();
             };
@@ -263,14 +267,51 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Keeps its parameters; states and animation events are the host's.</summary>
+    /// <summary>Keeps its parameters and runs the animation events of the clips a scene gives it (AddEvent): a clip
+    /// starts when the animator becomes enabled on a live object (parameter null) or when a bool parameter changes to
+    /// the clip's value, and each of its events calls its method on the object's scripts that many seconds of scaled
+    /// time later. A clip that starts drops the events left of the one before; a disabled animator runs none.</summary>
     public sealed class Animator : Behaviour
     {
+        internal static readonly List<Animator> s_All = new List<Animator>();
+
         readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
+        readonly List<Tuple<string, bool, float, string>> m_Events = new List<Tuple<string, bool, float, string>>();
+        [NonSerialized] List<KeyValuePair<float, string>> m_Pending = new List<KeyValuePair<float, string>>();
+        [NonSerialized] bool m_WasOn;
+
+        public Animator() { s_All.Add(this); }
+
+        /// <summary>Host call: the clip started by the parameter's value (or, for null, by enabling) calls the method after time seconds.</summary>
+        public void AddEvent(string parameter, bool value, float time, string method) { m_Events.Add(Tuple.Create(parameter, value, time, method)); }
+
+        void StartClip(string parameter, bool value)
+        {
+            m_Pending.Clear();
+            foreach (var e in m_Events)
+                if (e.Item1 == parameter && e.Item2 == value) m_Pending.Add(new KeyValuePair<float, string>(Time.time + e.Item3, e.Item4));
+        }
+
+        internal void Advance()
+        {
+            bool on = !m_Destroyed && enabled && gameObject.m_Live;
+            if (on && !m_WasOn) StartClip(null, true);
+            m_WasOn = on;
+            if (!on) m_Pending.Clear();
+            foreach (var due in m_Pending.Where(p => p.Key <= Time.time).ToArray())
+            {
+                m_Pending.Remove(due);
+                Engine.Message(gameObject, due.Value);
+            }
+        }
 
         T Get<T>(string name) { return m_Values.TryGetValue(name, out object v) && v is T t ? t : default(T); }
 
-        public void SetBool(string name, bool value) { m_Values[name] = value; }
+        public void SetBool(string name, bool value)
+        {
+            if (GetBool(name) != value) StartClip(name, value);
+            m_Values[name] = value;
+        }
         public bool GetBool(string name) { return Get<bool>(name); }
         public void SetFloat(string name, float value) { m_Values[name] = value; }
         public float GetFloat(string name) { return Get<float>(name); }

@@ -434,7 +434,7 @@ namespace UnityEngine
             }
         }
 
-        static void Broadcast(string message)
+        internal static void Broadcast(string message)
         {
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                 if (mb.m_Started && Runs(mb)) CallMessage(mb, message, null);

@@ -61,7 +61,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static bool isPlaying { get { return true; } }
 
-        /// <summary>Set by Quit; the host decides what quitting means.</summary>
+        /// <summary>Set by Quit, which first sends OnApplicationQuit to every live script; the host decides what quitting means.</summary>
         public static bool QuitRequested { get; internal set; }
 
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
@@ -75,6 +75,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
+            Engine.Broadcast("OnApplicationQuit");
             QuitRequested = true;
             Debug.Log("Application.Quit");
         }

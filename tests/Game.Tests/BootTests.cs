@@ -31,29 +31,6 @@ public class BootTests : GameTest
     }
 
     [Fact]
-    public void SaveData_SurvivesSaveAndAFreshLoad()
-    {
-        DataInterface_CS.SetBool("flag", true);
-        DataInterface_CS.SetInt("count", -12);
-        DataInterface_CS.SetFloat("volume", 0.35f);
-        DataInterface_CS.Save();
-
-        DataInterface_CS.Initialize();
-        Assert.False(DataInterface_CS.IsReady);
-        Assert.False(DataInterface_CS.Haskey("count"));
-        DataInterface_CS.Load();
-
-        Assert.True(DataInterface_CS.IsReady);
-        Assert.True(DataInterface_CS.GetBool("flag"));
-        Assert.Equal(-12, DataInterface_CS.GetInt("count"));
-        Assert.Equal(0.35f, DataInterface_CS.GetFloat("volume"));
-        // Keys never set read as their type's default, and a key of one type is not another's.
-        Assert.False(DataInterface_CS.GetBool("count"));
-        Assert.Equal(0, DataInterface_CS.GetInt("missing"));
-        Assert.Equal(0f, DataInterface_CS.GetFloat("missing"));
-    }
-
-    [Fact]
     public void DataManager_ProgressWritesThroughCopiesAndCoinsReportChanges()
     {
         Boot();

@@ -66,6 +66,7 @@ public class CarTests : RaceTest
         InputHost.SetAxis(0, "Move", 1f);
         Engine.RunSeconds(0.5f);
         Assert.Equal(0f, Car.GetSpeed());
+        Assert.InRange(Find<Image>("Kamikaze/Skull/Fill").fillAmount, 0.1f, 0.16f);
 
         Touch(fuel);
         Touch(fuel, Car.GetComponentInChildren<ColliderCheck>());
@@ -83,6 +84,7 @@ public class CarTests : RaceTest
         float refilled = Time.unscaledTime - 1f;
         Engine.RunUntil(() => GC.IsDestroyed, 40f);
         Assert.Equal(34f, Time.unscaledTime - refilled, 0);
+        Assert.True(Find<Image>("Kamikaze/Skull/Fill").fillAmount > 0.99f);
     }
 
     [Fact]

@@ -119,7 +119,7 @@ public class HazardTests : RaceTest
     }
 
     [Fact]
-    public void TrackPieces_CollapseSinkBreakAndSpawnAtTheCarsTouch()
+    public void TrackPieces_CollapseSinkBreakSpawnAndSoundAtTheCarsTouch()
     {
         StartRace();
         GameObject ramp = Piece("Ramp", 5f, typeof(CompositeRamp_CS));
@@ -160,6 +160,19 @@ public class HazardTests : RaceTest
         Touch(rocketOff);
         Engine.Step();
         Assert.True(sand == null && rocketOff == null);
+
+        var bridge = new GameObject("Bridge", typeof(AudioSource), typeof(BridgeVolume_CS));
+        AudioSource creak = bridge.GetComponent<AudioSource>();
+        (creak.clip, creak.loop, creak.playOnAwake) = (AudioClip.Create("Creak", 1f), true, false);
+        Collider2D plank = Part("Plank", bridge.transform, typeof(BoxCollider2D), typeof(BridgeSound)).GetComponent<Collider2D>();
+        Engine.Step();
+        Physics2D.CollisionEnter(Car.GetComponent<Collider2D>(), plank);
+        Assert.True(creak.isPlaying);
+        Physics2D.CollisionExit(Car.GetComponent<Collider2D>(), plank);
+        Engine.RunSeconds(0.1f);
+        Assert.True(creak.isPlaying);
+        Engine.RunSeconds(0.2f);
+        Assert.False(creak.isPlaying);
         Assert.DoesNotContain(Debug.Lines, l => l.StartsWith("[Error]") || l.StartsWith("[Exception]"));
     }
 }

@@ -79,6 +79,7 @@ public class MapTests : UITest
         Assert.Equal("01:15", GameObject.Find("Distance").GetComponent<Text>().text);
         Assert.True(GameObject.Find("TrackInfo").transform.Find("Infos/Defeated").gameObject.activeSelf);
         Assert.Equal("Race", Selected);
+        Engine.RunUntil(() => GameObject.Find("City").transform.localScale.y > 1.01f, 1f);
 
         Tap("UISubmit");
         Assert.Equal("Normal", Selected);
@@ -110,6 +111,8 @@ public class MapTests : UITest
         Submit();
         Assert.Equal(PanelType.Cars, Panels.LastPanel);
         Assert.Equal(0, G.DataManager.Difficulty);
+        Engine.RunSeconds(0.7f);
+        Assert.Equal(0f, Alpha(Find<TrackInfoPanel_CS>()));
     }
 
     [Fact]
@@ -210,10 +213,11 @@ public class MapTests : UITest
         Assert.Equal("Boss 1 is waiting!", GameObject.Find("Phrase").GetComponent<Text>().text);
         Assert.True(Played("bossPresentationSound"));
         Assert.False(G.MusicManager.GetComponent<AudioSource>().isPlaying);
-        Engine.RunSeconds(0.5f);
+        Engine.RunSeconds(0.6f);
         Assert.Equal(0f, Alpha(Find<CarsMenu_StartUI_CS>()));
+        Assert.Equal(0.6f, Rewired.InputHost.VibrationLevel(Pad, 0));
 
-        Engine.RunSeconds(2.4f);
+        Engine.RunSeconds(2.3f);
         Assert.Equal("StartUI", SceneManager.GetActiveScene().name);
         Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Track0_Hard", 10f);
         Assert.False(SceneManager.GetSceneByBuildIndex((int)BuildScene.StartUI).isLoaded);

@@ -41,6 +41,8 @@ public class MenuTests : UITest
         AudioSource music = G.MusicManager.GetComponent<AudioSource>();
         Assert.Equal("Menu", music.clip.name);
         Assert.Equal(0.35f, music.volume, 3);
+        Engine.RunSeconds(2f);
+        Assert.True(music.isPlaying);
 
         G.MusicManager.PlayMusic(0);
         Engine.RunSeconds(0.5f);
@@ -125,7 +127,7 @@ public class MenuTests : UITest
     }
 
     [Fact]
-    public void Options_SlidersSetAndSaveVolumesAndVibrationToggles()
+    public void Options_SlidersSetVolumesSavedOnQuitForTheNextBootAndVibrationToggles()
     {
         ToStartUI();
         Tap("UISubmit");
@@ -152,10 +154,15 @@ public class MenuTests : UITest
 
         Submit("UICancel");
         Assert.Equal(PanelType.StartMenu, Panels.LastPanel);
-        DataInterface_CS.Save();
+        Move(0, -1);
+        Tap("UISubmit");
+        Assert.True(Application.QuitRequested);
+
+        Engine.Reset();
         DataInterface_CS.Initialize();
-        DataInterface_CS.Load();
-        Assert.Equal(0.9f, DataInterface_CS.GetFloat("SFX_Volume"), 3);
+        Boot();
+        Assert.Equal(0.9f, G.SFXManager.GetComponent<AudioSource>().volume, 3);
+        Assert.Equal(0.8f * 0.7f, G.MusicManager.GetComponent<AudioSource>().volume, 3);
     }
 
     [Fact]

@@ -21,9 +21,14 @@ public class RaceControlTests : RaceTest
         Assert.Contains("EasyLevelStarted_0", Analytics.Events);
 
         Press("UISubmit");
+        Engine.RunSeconds(1.5f);
+        Assert.Equal("00:00", Find<TextMeshProUGUI>("Timer/Text").text);
         Engine.RunUntil(() => GC.IsStarted, 10f);
+        Engine.Step();
 
         Assert.Equal("GO!!!", Find<TextMeshProUGUI>("CountDown/Text").text);
+        Assert.Equal("00:00", Find<TextMeshProUGUI>("Timer/Text").text);
+        Assert.True(Find<AudioSource>("Car/Bomb").isPlaying);
         Assert.True(Played("countdownClip") && Played("countdownGoClip"));
         Assert.Equal(G.TIME_SCALE, Time.timeScale);
         Assert.True(G.Player.isPlaying);
@@ -35,6 +40,7 @@ public class RaceControlTests : RaceTest
     public void Pause_StopsTimeAndSoundsUntilResume()
     {
         StartRace();
+        AudioSource ticking = Find<AudioSource>("Car/Bomb");
         InputHost.Tap(1, "Pausa");
         Engine.Step();
 
@@ -43,9 +49,11 @@ public class RaceControlTests : RaceTest
         Assert.True(G.MusicManager.GetComponent<AudioLowPassFilter>().enabled);
         Assert.True(Played("pauseSound"));
         ShowsPanel(PanelType.Pause);
+        Assert.False(ticking.isPlaying);
 
         Press("UISubmit");
         Assert.False(GC.IsPaused);
+        Assert.True(ticking.isPlaying);
         Assert.Equal(G.TIME_SCALE, Time.timeScale);
         Assert.False(G.MusicManager.GetComponent<AudioLowPassFilter>().enabled);
         Assert.Equal(PanelType.HUD, Panels.LastPanel);
@@ -72,6 +80,7 @@ public class RaceControlTests : RaceTest
         Assert.Contains("track_0", SteamUserStats.Achievements);
         Assert.Contains("EasyLevelCompleted_0", Analytics.Events);
         Assert.True(Played("fanfareSound"));
+        Assert.False(Find<AudioSource>("Car/Bomb").isPlaying);
 
         ShowsPanel(PanelType.Finish);
         Assert.Equal("Congratulation", Find<TextMeshProUGUI>("Finish/Title").text);
@@ -298,20 +307,29 @@ public class RaceControlTests : RaceTest
     }
 
     [Fact]
-    public void MissingController_ShowsTheNoticeUntilAControllerIsBack()
+    public void MissingController_PausesTheRaceUnderTheNoticeUntilAControllerIsBack()
     {
         StartRace();
         Joystick pad = InputHost.ConnectJoystick("Xbox One Controller", 0, 1);
         var notice = Find<CanvasGroup>("NoController");
         Assert.Equal(0f, notice.alpha);
+        InputHost.SetAxis(0, "Move", 1f);
+        Engine.Step();
 
         InputHost.Disconnect(pad);
+        float fuel = GC.Fuel;
         Engine.RunSeconds(1f);
         Assert.Equal(1f, notice.alpha);
         Assert.Equal(200f, Find<RectTransform>("NoController/Panel").anchoredPosition.y);
+        Assert.True(GC.IsPaused);
+        Assert.Equal(fuel, GC.Fuel);
+        Assert.Equal(PanelType.Pause, Panels.LastPanel);
+        Assert.Equal(0f, G.Player.GetAxis("Move"));
 
         InputHost.ConnectJoystick("Xbox One Controller", 0, 1);
         Engine.RunSeconds(1f);
         Assert.Equal(0f, notice.alpha);
+        Press("UISubmit");
+        Assert.False(GC.IsPaused);
     }
 }

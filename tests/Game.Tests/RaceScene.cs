@@ -131,7 +131,10 @@ public static class RaceScene
         }
         var sounds = Go("CarSounds", car.transform, typeof(AudioSource), typeof(CarSounds));
         Go("CarSlipperySound", sounds.transform, typeof(AudioSource), typeof(CarSlipperySound));
-        Go("Bomb", car.transform, typeof(BoxCollider2D), typeof(CarBomb_CS)).GetComponent<BoxCollider2D>().isTrigger = true;
+        var bomb = Go("Bomb", car.transform, typeof(BoxCollider2D), typeof(CarBomb_CS), typeof(AudioSource), typeof(CarBombSoundDeactivator_CS));
+        bomb.GetComponent<BoxCollider2D>().isTrigger = true;
+        AudioSource ticking = bomb.GetComponent<AudioSource>();
+        (ticking.clip, ticking.loop, ticking.playOnAwake) = (AudioClip.Create("BombTicking", 1f), true, false);
         var explosion = Go("Explosion", car.transform);
         explosion.SetActive(false);
         car.GetComponent<Vehicle_CS>().Set("_skullTarget", Go("SkullTarget", car.transform).transform).Set("_explosion", explosion);

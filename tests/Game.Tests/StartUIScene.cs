@@ -7,7 +7,8 @@ using static Parts;
 /// <summary>
 /// The start UI scene as its scene file holds it: a canvas (scaled 0.01, as a camera canvas is) with the panels
 /// controller, the start UI controller and its panels: start menu, world map, garage, options, controls, credits,
-/// pause, the boss card and the no-controller and Xbox no-user notices.
+/// pause, the boss card and the no-controller and Xbox no-user notices. The boss card's and the track panel's
+/// animators get their clips' events.
 /// </summary>
 public static class StartUIScene
 {
@@ -30,6 +31,10 @@ public static class StartUIScene
         boss.Set("_heroImages", new[] { Sprite.Create("Hero") }).Set("_heroImage", Add<Image>("Hero", boss)).Set("_bossImage", Add<Image>("Boss", boss))
             .Set("_phrase", Label(boss, "Phrase")).Set("_bolt", Rect("Bolt", boss)).Set("_star", Rect("Star", boss))
             .Set("_particles", Add<ParticleSystem>("Particles", boss));
+        Animator bossClips = boss.GetComponent<Animator>();
+        bossClips.enabled = false;
+        bossClips.AddEvent(null, true, 0.5f, "PlayParticles");
+        bossClips.AddEvent(null, true, 0.5f, "ShakeStar");
 
         var noController = Add<NoControllerPanel_CS>("NoController", root).Set("_panel", Rect("Notice", root)).Set("_background", Add<Image>("Dark", root));
         var noUser = Add<XboxNoUserPanel>("XboxNoUser", root);
@@ -91,6 +96,8 @@ public static class StartUIScene
             .Set("_bossPreview", Add<Image>("Boss", infos)).Set("_bossDefeated", Node("Defeated", infos)).Set("_cityName", Label(infos, "City"))
             .Set("_cityDescription", Label(infos, "Description")).Set("_distance", Label(infos, "Distance")).Set("_infos", infos)
             .Set("_difficultyButtons", difficulty).Set("_normalButton", normal).Set("_hardButton", hard);
+        info.GetComponent<Animator>().AddEvent("Show", true, 0.5f, "OnShowAnimationCompleted");
+        info.GetComponent<Animator>().AddEvent("Show", false, 0.3f, "OnHideAnimationCompleted");
 
         var completed = Panel<GameCompletedPanel_CS>(map, PanelType.GameCompleted, typeof(Selectable));
         completed.Set("_defaultSelected", completed.GetComponent<Selectable>()).Set("_background", Add<Image>("Background", completed))
