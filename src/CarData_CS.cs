@@ -18,8 +18,6 @@ public class CarData_CS
         }
     }
 
-    public int Length { get { return _cars.Length; } }
-
     public CarInfo this[int carID]
     {
         get

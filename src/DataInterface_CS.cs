@@ -55,7 +55,6 @@ public static class DataInterface_CS
             foreach (string line in File.ReadAllLines(FilePath))
             {
                 string[] parts = line.Split('\t');
-                if (parts.Length != 3) continue;
 
                 switch (parts[0])
                 {

@@ -71,7 +71,7 @@ public class GameControl_CS : MonoBehaviour
     /// <summary>
     /// Seconds left on the car's bomb timer (0-30).
     /// </summary>
-    public float Fuel { get { return _bomb != null ? _bomb.GetTimer() : 0f; } }
+    public float Fuel { get { return _bomb.GetTimer(); } }
 
     /// <summary>
     /// Race time as the HUD shows it: half the scaled time since GO, since the race runs at double speed.
@@ -126,7 +126,7 @@ public class GameControl_CS : MonoBehaviour
         if (G.PlayerUI.isPlaying && G.PlayerUI.GetButtonDown("Pausa")) OpenPauseMenu();
 
         HUD_KamikazeIndicator_CS skull = G.InGameUI.GetKamikazeIndicator();
-        if (Fuel <= 0f && _bomb != null) skull.ShowSkull(SKULL_FILL_TIME);
+        if (Fuel <= 0f) skull.ShowSkull(SKULL_FILL_TIME);
         else if (skull.IsShowing) skull.HideSkull();
     }
 
@@ -288,7 +288,6 @@ public class GameControl_CS : MonoBehaviour
 
         CarControl carControl = FindObjectOfType<CarControl>();
         if (carControl != null) carControl.DestroyFromBomb();
-        else Car.DestroyFromBomb();
         G.SFXManager.explode();
         G.SFXManager.GameOver();
         G.InGameUI.GetKamikazeIndicator().Kamikaze();

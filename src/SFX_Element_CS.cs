@@ -7,10 +7,6 @@ using UnityEngine;
 [RequireComponent(typeof(AudioSource))]
 public class SFX_Element_CS : MonoBehaviour
 {
-    [SerializeField]
-    [Tooltip("Level of this sound relative to the SFX volume.")]
-    private float _volume = 1f;
-
     private AudioSource _source;
 
     private void Awake()
@@ -31,7 +27,7 @@ public class SFX_Element_CS : MonoBehaviour
 
     public void SetVolume(float volume)
     {
-        _source.volume = volume * _volume;
+        _source.volume = volume;
     }
 
     public void Pause(bool pause)

@@ -88,7 +88,7 @@ public class Vehicle_CS : MonoBehaviour
 
     private void Update()
     {
-        if (!_finished && !_destroyed && _moveForce != 0f && _sounds != null) _sounds.Move();
+        if (!_finished && !_destroyed && _moveForce != 0f) _sounds.Move();
     }
 
     private void FixedUpdate()
@@ -146,7 +146,7 @@ public class Vehicle_CS : MonoBehaviour
     {
         foreach (ColliderCheck wheel in _wheelChecks)
         {
-            if (wheel != null && wheel.onground) return true;
+            if (wheel.onground) return true;
         }
         return false;
     }
@@ -176,7 +176,7 @@ public class Vehicle_CS : MonoBehaviour
 
     public Transform GetSkullTarget()
     {
-        return _skullTarget != null ? _skullTarget : transform;
+        return _skullTarget;
     }
 
     #endregion
@@ -225,7 +225,6 @@ public class Vehicle_CS : MonoBehaviour
     public void SetSlippery(bool slippery)
     {
         _slippery = slippery;
-        if (_sounds == null) return;
         if (slippery) _sounds.startSlippery();
         else _sounds.stopSlippery();
     }
@@ -269,7 +268,7 @@ public class Vehicle_CS : MonoBehaviour
         _rb.velocity = Vector2.zero;
         _rb.angularVelocity = 0f;
         _rb.isKinematic = true;
-        if (_explosion != null) _explosion.SetActive(true);
+        _explosion.SetActive(true);
     }
 
     #endregion

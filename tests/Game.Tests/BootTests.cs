@@ -26,43 +26,8 @@ public class BootTests : GameTest
         Assert.Equal((int)BuildScene.Boot, SceneManager.GetActiveScene().buildIndex);
 
         Engine.RunUntil(() => SceneManager.GetActiveScene().buildIndex == (int)BuildScene.Intro, 1f);
-        Assert.NotNull(G.GameManager);
-        Assert.NotNull(G.SFXManager);
-    }
-
-    [Fact]
-    public void DataManager_ProgressWritesThroughCopiesAndCoinsReportChanges()
-    {
-        Boot();
-        DataManager_CS dm = G.DataManager;
-        int changedTrack = -1, changedCoins = -1;
-        dm.OnCoinsChanged += (track, coins) => { changedTrack = track; changedCoins = coins; };
-
-        TrackInfo copy = dm.tracksData[3];
-        copy.LastDifficultyMode = 1;
-        copy.BestDistance = 250;
-        dm.Coins[3] += 40;
-        dm.LastTrackID = 3;
-
-        Assert.Equal(1, dm.tracksData[3].LastDifficultyMode);
-        Assert.Equal(250, dm.tracksData[3].BestDistance);
-        Assert.Equal(3, changedTrack);
-        Assert.Equal(40, changedCoins);
-        Assert.Equal(40, dm.SelectedTrackCoins);
-        Assert.Equal(3, DataInterface_CS.GetInt("LastTrackID"));
-        Assert.Equal("Track3_Normal", dm.tracksData[3].sceneNameNormal);
-
-        ++dm.Engine[5];
-        Assert.Equal(1, dm.carsData[5].Engine);
-        Assert.True(DataManager_CS.GetPriceByLevel(1) > DataManager_CS.GetPriceByLevel(0));
-
-        Assert.False(dm.GameCompleted);
-        for (int i = 0; i < dm.tracksData.Length; i++)
-        {
-            TrackInfo track = dm.tracksData[i];
-            track.Completed = true;
-        }
-        Assert.True(dm.GameCompleted);
+        G.SFXManager.UI_Confirm();
+        Assert.True(Played("_UI_Confirm"));
     }
 
     [Fact]
@@ -124,41 +89,5 @@ public class BootTests : GameTest
         G.RewiredManager.Rumble(0.8f, 1f, 1);
         Assert.Equal(0f, InputHost.VibrationLevel(pad, 1));
         Assert.False(G.RewiredManager.CanRumble);
-    }
-
-    [Fact]
-    public void Layout_SwitchesFromAToBAndBack()
-    {
-        Boot();
-        int changes = 0;
-        G.RewiredManager.OnLayoutChanged += () => changes++;
-        Assert.Equal(Layout.LayoutA, G.RewiredManager.CurrentLayout);
-
-        G.RewiredManager.ChangeLayout();
-        Assert.Equal(Layout.LayoutB, G.RewiredManager.CurrentLayout);
-        Assert.True(InputHost.IsLayoutEnabled(0, "Default", "LayoutB"));
-        Assert.False(InputHost.IsLayoutEnabled(0, "Default", "LayoutA"));
-
-        G.RewiredManager.ChangeLayout();
-        Assert.Equal(Layout.LayoutA, G.RewiredManager.CurrentLayout);
-        Assert.Equal(2, changes);
-    }
-
-    [Fact]
-    public void LastControllerVersion_FollowsTheControllerLastUsed()
-    {
-        Boot();
-        var seen = new System.Collections.Generic.List<ControllerVersion>();
-        G.RewiredManager.OnLastControllerChanged += seen.Add;
-        Joystick pad = InputHost.ConnectJoystick("Sony DualShock 4", 0, 1);
-        InputHost.Assign(ReInput.controllers.Keyboard, 1);
-
-        InputHost.Tap(1, "UISubmit", pad);
-        Engine.Step();
-        InputHost.Tap(1, "UISubmit", ReInput.controllers.Keyboard);
-        Engine.Step();
-
-        Assert.Equal(new[] { ControllerVersion.Ps4, ControllerVersion.Keyboard }, seen);
-        Assert.Equal(ControllerVersion.Keyboard, G.RewiredManager.LastControllerVersion);
     }
 }

@@ -61,12 +61,12 @@ public class CarTests : RaceTest
         Engine.Step();
         Assert.True(Played("gasolineDanger"));
         Assert.InRange(Find<RectTransform>("Dashboard/FuelNeedle").eulerAngles.z, 180f, 186f);
-        Assert.InRange(Find<TextMeshProUGUI>("Timer/Text").text, "00:29", "00:30");
         Assert.True(Find<HUD_KamikazeIndicator_CS>("Kamikaze").IsShowing);
         InputHost.SetAxis(0, "Move", 1f);
         Engine.RunSeconds(0.5f);
         Assert.Equal(0f, Car.GetSpeed());
         Assert.InRange(Find<Image>("Kamikaze/Skull/Fill").fillAmount, 0.1f, 0.16f);
+        Assert.Equal("00:30", Find<TextMeshProUGUI>("Timer/Text").text);
 
         Touch(fuel);
         Touch(fuel, Car.GetComponentInChildren<ColliderCheck>());

@@ -96,14 +96,8 @@ public class MapTests : UITest
     [Fact]
     public void TrackPanel_RefusesHardOnATrackNotCompleted()
     {
-        ToStartUI();
-        Tap("UISubmit");
-        Submit();
-        Submit();
-        Tap("UISubmit");
-        Move(0, -1);
+        ToGarage(hard: true);
         Assert.Equal(new Color(1f, 0.2f, 0f, 1f), GameObject.Find("Hard").GetComponentInChildren<Text>().color);
-        Tap("UISubmit");
         Assert.Equal(PanelType.Map, Panels.LastPanel);
         Engine.RunSeconds(0.2f);
         Assert.Equal("Normal", Selected);

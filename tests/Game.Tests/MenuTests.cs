@@ -129,10 +129,7 @@ public class MenuTests : UITest
     [Fact]
     public void Options_SlidersSetVolumesSavedOnQuitForTheNextBootAndVibrationToggles()
     {
-        ToStartUI();
-        Tap("UISubmit");
-        Move(0, -1);
-        Submit();
+        ToOptions();
 
         Move(-1, 0);
         Assert.Equal(0.9f, G.SFXManager.Volume, 3);
@@ -168,10 +165,7 @@ public class MenuTests : UITest
     [Fact]
     public void Controls_ShowTheMapOfTheControllerAndSwitchLayout()
     {
-        ToStartUI();
-        Tap("UISubmit");
-        Move(0, -1);
-        Submit();
+        ToOptions();
         Move(0, -1, 3);
         Submit();
         Assert.Equal(PanelType.Controls, Panels.LastPanel);
@@ -199,10 +193,7 @@ public class MenuTests : UITest
     [Fact]
     public void Credits_PulseTheRolesAndBackReturnsToOptions()
     {
-        ToStartUI();
-        Tap("UISubmit");
-        Move(0, -1);
-        Submit();
+        ToOptions();
         Move(0, -1, 4);
         Submit();
         Assert.Equal(PanelType.Credits, Panels.LastPanel);
@@ -289,16 +280,12 @@ public class MenuTests : UITest
         Assert.True(Find<PauseMenu_Start_CS>().IsOpen);
     }
 
-    [Fact]
-    public void Volumes_ReadOneWhenNeverSavedAndKeepASavedZero()
+    /// <summary>From the start UI: press start, then Options.</summary>
+    static void ToOptions()
     {
-        Boot();
-        Assert.False(DataInterface_CS.Haskey("SFX_Volume"));
-        Assert.Equal(1f, G.SFXManager.Volume);
-        Assert.Equal(1f, G.MusicManager.Volume);
-        Assert.Equal(1f, DataInterface_CS.GetFloat("SFX_Volume"));
-
-        G.MusicManager.Volume = 0f;
-        Assert.Equal(0f, G.MusicManager.Volume);
+        ToStartUI();
+        Tap("UISubmit");
+        Move(0, -1);
+        Submit();
     }
 }

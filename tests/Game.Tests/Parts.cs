@@ -75,6 +75,17 @@ public static class Parts
         for (int i = 1; i < s.Length; i++) (s[i - 1].selectOnDown, s[i].selectOnUp) = (s[i], s[i - 1]);
     }
 
+    /// <summary>A controls panel's maps, one per controller version: child 1 shows layout A, child 2 layout B.</summary>
+    public static GameObject[] ControllerMaps(object panel)
+    {
+        return Enum.GetNames(typeof(ControllerVersion)).Select(n =>
+        {
+            var map = Node(n, panel);
+            foreach (string child in new[] { "Common", "LayoutA", "LayoutB" }) Node(child, map);
+            return map;
+        }).ToArray();
+    }
+
     /// <summary>A panel of the given type with its title.</summary>
     public static T Panel<T>(object parent, PanelType type, params Type[] more) where T : Main_UI_Panel_CS
     {

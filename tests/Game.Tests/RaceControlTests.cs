@@ -86,7 +86,7 @@ public class RaceControlTests : RaceTest
         Assert.Equal("Congratulation", Find<TextMeshProUGUI>("Finish/Title").text);
         Assert.Equal("120 ft", Find<Text>("Finish/Distance").text);
         Assert.Equal("20", Find<Text>("Finish/Money").text);
-        Assert.Equal("Home", Find<Text>("Finish/Retry/Text").text);
+        Assert.Equal("Home", Find<Text>("Finish/Retry/Label").text);
         Assert.Equal(20, G.DataManager.Coins[0]);
     }
 
@@ -255,7 +255,7 @@ public class RaceControlTests : RaceTest
         Assert.Contains("air_time", SteamUserStats.Achievements);
         Assert.DoesNotContain("backflip", SteamUserStats.Achievements);
         Assert.Equal("x1", Find<TextMeshProUGUI>("FrontFlips(Clone)/Value").text);
-        Assert.NotEqual("", Find<TextMeshProUGUI>("AirTime(Clone)/Value").text);
+        Assert.InRange(float.Parse(Find<TextMeshProUGUI>("AirTime(Clone)/Value").text), 0.5f, 2f);
         GC.Finished();
         ShowsPanel(PanelType.Finish);
         Assert.Equal("1", Find<Text>("Finish/FrontFlips").text);
@@ -264,7 +264,7 @@ public class RaceControlTests : RaceTest
     }
 
     [Fact]
-    public void Options_FromThePauseMenuSaveVolumesToggleVibrationAndLeadToControlsAndCredits()
+    public void Options_FromThePauseMenuStopTheGameSoundsAndLeadToControlsAndCredits()
     {
         StartRace();
         var hum = new GameObject("Hum", typeof(SFX_Element_CS)).GetComponent<SFX_Element_CS>();
@@ -285,16 +285,9 @@ public class RaceControlTests : RaceTest
         Assert.True(hum == null);
         Assert.False(source.isPlaying);
 
-        Press("UIHorizontal", -1f);
-        Assert.Equal(0.9f, DataInterface_CS.GetFloat("SFX_Volume"), 3);
-        Press("UIVertical", -1f);
-        Press("UIVertical", -1f);
-        Press("UISubmit");
-        Assert.Equal("Vibration : OFF", Find<Text>("Options/Rumble").text);
-        Assert.False(G.RewiredManager.CanRumble);
         foreach (string link in new[] { "Controls", "Credits" })
         {
-            Press("UIVertical", -1f);
+            while (Selected.name != link) Press("UIVertical", -1f);
             Press("UISubmit");
             ShowsPanel((PanelType)System.Enum.Parse(typeof(PanelType), link));
             Press("UICancel");

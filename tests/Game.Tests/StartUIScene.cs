@@ -159,18 +159,11 @@ public static class StartUIScene
         o.Set("_selectables", s).Set("_rumbleText", s[2].GetComponentInChildren<Text>()).Set("_defaultSelected", s[0]);
     }
 
-    /// <summary>A map per controller version (child 1 layout A, child 2 layout B) and the configuration button.</summary>
     static void Controls(Transform root)
     {
         var controls = Panel<ControlsMenu_Start_CS>(root, PanelType.Controls);
-        GameObject[] maps = System.Enum.GetNames(typeof(ControllerVersion)).Select(n =>
-        {
-            var map = Node(n, controls);
-            foreach (string child in new[] { "Common", "LayoutA", "LayoutB" }) Node(child, map);
-            return map;
-        }).ToArray();
         var button = Control<Button>("Config", controls, cancel: controls.OnBack);
-        controls.Set("_controllersMaps", maps).Set("_configButton", button.gameObject).Set("_configText", Label(controls, "Configuration"))
+        controls.Set("_controllersMaps", ControllerMaps(controls)).Set("_configButton", button.gameObject).Set("_configText", Label(controls, "Configuration"))
             .Set("_configButtonText", button.GetComponentInChildren<Text>()).Set("_defaultSelected", button);
     }
 
