@@ -17,7 +17,7 @@ namespace DG.Tweening
     /// <summary>Unset (the value of an unassigned field) plays as the default ease, OutQuad.</summary>
     public enum Ease { Unset, Linear, InOutSine, InQuad, OutQuad, OutQuart, OutExpo, OutElastic, InBack, InBounce, OutBounce, InOutBounce, OutFlash, InOutFlash }
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360 }
+    public enum RotateMode { Fast }
 
     // Every tweened value (float, Vector2, Vector3, Color, euler angles) travels as four floats.
     internal struct Vec4

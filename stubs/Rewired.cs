@@ -7,21 +7,9 @@ using UnityEngine;
 
 namespace Rewired
 {
-    public enum ControllerType { Keyboard, Mouse, Joystick, Custom }
+    public enum ControllerType { Keyboard, Mouse, Joystick }
 
-    public class ControllerStatusChangedEventArgs : EventArgs
-    {
-        public ControllerStatusChangedEventArgs(string name, int controllerId, ControllerType controllerType)
-        {
-            this.name = name;
-            this.controllerId = controllerId;
-            this.controllerType = controllerType;
-        }
-
-        public string name { get; }
-        public int controllerId { get; }
-        public ControllerType controllerType { get; }
-    }
+    public class ControllerStatusChangedEventArgs : EventArgs { }
 
     public class Controller
     {
@@ -93,22 +81,19 @@ namespace Rewired
         readonly Dictionary<string, ActionState> _actions = new Dictionary<string, ActionState>();
         internal readonly List<Controller> m_Controllers = new List<Controller>();
 
-        internal Player(int id, string name)
+        internal Player(int id)
         {
             this.id = id;
-            this.name = name;
             controllers = new ControllerHelper(this);
         }
 
         public int id { get; }
-        public string name { get; }
         public bool isPlaying { get; set; } = true;
         public ControllerHelper controllers { get; }
 
         float Cur(string a) { return isPlaying && _actions.TryGetValue(a, out ActionState s) && s.source.isConnected ? s.cur : 0f; }
         float Prev(string a) { return isPlaying && _actions.TryGetValue(a, out ActionState s) ? s.prev : 0f; }
 
-        public bool GetButton(string actionName) { return Cur(actionName) != 0f; }
         public bool GetButtonDown(string actionName) { return Cur(actionName) != 0f && Prev(actionName) == 0f; }
         public float GetAxis(string actionName) { return Cur(actionName); }
         public float GetAxisPrev(string actionName) { return Prev(actionName); }
@@ -176,10 +161,9 @@ namespace Rewired
         public static event Action<ControllerStatusChangedEventArgs> ControllerConnectedEvent;
         public static event Action<ControllerStatusChangedEventArgs> ControllerDisconnectedEvent;
 
-        internal static void Raise(bool connected, Controller c)
+        internal static void Raise(bool connected)
         {
-            var args = new ControllerStatusChangedEventArgs(c.name, c.id, c.type);
-            (connected ? ControllerConnectedEvent : ControllerDisconnectedEvent)?.Invoke(args);
+            (connected ? ControllerConnectedEvent : ControllerDisconnectedEvent)?.Invoke(new ControllerStatusChangedEventArgs());
         }
 
         internal static void Reset()
@@ -198,22 +182,13 @@ namespace Rewired
             public Player GetPlayer(int playerId)
             {
                 Player p = s_Players.Find(x => x.id == playerId);
-                if (p == null) s_Players.Add(p = new Player(playerId, "Player" + playerId));
-                return p;
-            }
-
-            public Player GetPlayer(string name)
-            {
-                Player p = s_Players.Find(x => x.name == name);
-                if (p == null) s_Players.Add(p = new Player(s_Players.Count == 0 ? 0 : s_Players.Max(x => x.id) + 1, name));
+                if (p == null) s_Players.Add(p = new Player(playerId));
                 return p;
             }
         }
 
         public sealed class ControllerHelper
         {
-            public IList<Joystick> Joysticks { get { return s_Controllers.OfType<Joystick>().ToList().AsReadOnly(); } }
-            public int joystickCount { get { return s_Controllers.OfType<Joystick>().Count(); } }
             public Keyboard Keyboard { get { return s_Keyboard; } }
 
             /// <summary>The controller of the latest press, release or axis move; null until there is one.</summary>
@@ -245,7 +220,7 @@ namespace Rewired
             }
             else c.name = name;
             Assign(c, playerIds);
-            if (type != ControllerType.Keyboard) ReInput.Raise(true, c);
+            if (type != ControllerType.Keyboard) ReInput.Raise(true);
             return c;
         }
 
@@ -273,7 +248,7 @@ namespace Rewired
             ReInput.s_Controllers.Remove(controller);
             (controller as Joystick)?.StopVibration();
             if (ReInput.s_LastActive == controller) ReInput.s_LastActive = null;
-            ReInput.Raise(false, controller);
+            ReInput.Raise(false);
         }
 
         /// <summary>Presses a button action of a player on the controller (default: the player's first joystick, else

@@ -64,7 +64,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public AudioClip clip { get { return m_Clip; } set { Observe(); m_Clip = value; } }
         public float time { get { return m_Time; } set { m_Time = value; } }
@@ -93,8 +92,6 @@ namespace UnityEngine
             m_Time = 0f;
             Played.Add(m_Clip);
         }
-
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
@@ -144,18 +141,18 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A system plays while it emits (looping, or for its duration) and until its last particles,
-    /// which live startLifetime seconds of scaled time, have died. Play/Stop/Pause/Clear/IsAlive reach its
-    /// active children too unless withChildren is false.</summary>
+    /// <summary>A system plays while it emits (until stopped) and until its last particles, which live
+    /// startLifetime seconds of scaled time, have died. Play/Stop/Clear/IsAlive reach its active children
+    /// too unless withChildren is false.</summary>
     public sealed class ParticleSystem : Component
     {
         internal static readonly List<ParticleSystem> s_All = new List<ParticleSystem>();
 
-        float m_Duration = 5f, m_Lifetime = 5f;
-        bool m_Loop = true, m_PlayOnAwake = true, m_Emission = true;
+        float m_Lifetime = 5f;
+        bool m_Emission = true;
         List<Sprite> m_Sprites = new List<Sprite>();
-        [NonSerialized] bool m_Playing, m_Emitting, m_Paused, m_WasLive;
-        [NonSerialized] float m_Time, m_AliveUntil = float.NegativeInfinity;
+        [NonSerialized] bool m_Playing, m_Emitting, m_WasLive;
+        [NonSerialized] float m_AliveUntil = float.NegativeInfinity;
 
         public ParticleSystem() { s_All.Add(this); }
 
@@ -163,14 +160,6 @@ namespace UnityEngine
         {
             internal ParticleSystem m_System;
             public bool enabled { get { return m_System.m_Emission; } set { m_System.m_Emission = value; } }
-        }
-
-        public struct MainModule
-        {
-            internal ParticleSystem m_System;
-            public float duration { get { return m_System.m_Duration; } set { m_System.m_Duration = value; } }
-            public bool loop { get { return m_System.m_Loop; } set { m_System.m_Loop = value; } }
-            public bool playOnAwake { get { return m_System.m_PlayOnAwake; } set { m_System.m_PlayOnAwake = value; } }
         }
 
         public struct TextureSheetAnimationModule
@@ -185,15 +174,13 @@ namespace UnityEngine
         }
 
         public EmissionModule emission { get { return new EmissionModule { m_System = this }; } }
-        public MainModule main { get { return new MainModule { m_System = this }; } }
         public TextureSheetAnimationModule textureSheetAnimation { get { return new TextureSheetAnimationModule { m_System = this }; } }
         public bool enableEmission { get { return m_Emission; } set { m_Emission = value; } }
 
-        public bool isPlaying { get { Observe(); return m_Playing && !m_Paused; } }
+        public bool isPlaying { get { Observe(); return m_Playing; } }
 
         public void Play(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.PlayOne(); }
         public void Stop(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.StopOne(); }
-        public void Pause(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.PauseOne(); }
         public void Clear(bool withChildren = true) { foreach (ParticleSystem p in Systems(withChildren)) p.ClearOne(); }
         public bool IsAlive(bool withChildren = true) { return Systems(withChildren).Any(p => p.AliveOne()); }
 
@@ -201,16 +188,16 @@ namespace UnityEngine
 
         bool Live { get { return !m_Destroyed && gameObject.m_Live; } }
 
-        // Activation plays the system when playOnAwake; deactivation stops and clears it.
+        // Activation plays the system; deactivation stops and clears it.
         void Observe()
         {
             bool live = Live;
             if (live == m_WasLive) return;
             m_WasLive = live;
-            if (live && m_PlayOnAwake) PlayOne();
-            else if (!live)
+            if (live) PlayOne();
+            else
             {
-                m_Playing = m_Emitting = m_Paused = false;
+                m_Playing = m_Emitting = false;
                 m_AliveUntil = float.NegativeInfinity;
             }
         }
@@ -219,23 +206,15 @@ namespace UnityEngine
         {
             Observe();
             if (!m_WasLive) return;
-            if (!m_Paused && !m_Emitting) m_Time = 0f;
             m_Playing = m_Emitting = true;
-            m_Paused = false;
             if (m_Emission) m_AliveUntil = Mathf.Max(m_AliveUntil, Time.time + m_Lifetime);
         }
 
         void StopOne()
         {
             Observe();
-            m_Emitting = m_Paused = false;
+            m_Emitting = false;
             if (Time.time >= m_AliveUntil) m_Playing = false;
-        }
-
-        void PauseOne()
-        {
-            Observe();
-            m_Paused = m_Playing;
         }
 
         void ClearOne()
@@ -255,13 +234,6 @@ namespace UnityEngine
         {
             Observe();
             if (!m_Playing) return;
-            if (m_Paused)
-            {
-                m_AliveUntil += dt;
-                return;
-            }
-            m_Time += dt;
-            if (m_Emitting && !m_Loop && m_Time >= m_Duration) m_Emitting = false;
             if (m_Emitting && m_Emission) m_AliveUntil = Time.time + m_Lifetime;
             if (!m_Emitting && Time.time >= m_AliveUntil) m_Playing = false;
         }
@@ -349,7 +321,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public bool flipX { get; set; }
-        public Color color { get; set; } = Color.white;
 
         public override Bounds bounds
         {
@@ -372,19 +343,9 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public sealed class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-            this.depth = depth;
-        }
+    public sealed class RenderTexture : Texture { }
 
-        public int depth { get; set; }
-    }
-
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
 
     /// <summary>An orthographic view centred on the camera's position (rotation ignored), of half height
     /// orthographicSize and the aspect of its pixel rect on the screen (or its target texture).</summary>
@@ -392,7 +353,7 @@ namespace UnityEngine
     {
         internal static readonly List<Camera> s_All = new List<Camera>();
 
-        public enum MonoOrStereoscopicEye { Left, Right, Mono }
+        public enum MonoOrStereoscopicEye { Mono }
 
         public Camera() { s_All.Add(this); }
 

@@ -373,8 +373,6 @@ namespace UnityEngine
             return m;
         }
 
-        internal static bool HasMethod(MonoBehaviour mb, string name) { return FindMethod(mb.GetType(), name) != null; }
-
         /// <summary>Calls a method of the script by name, with the value when it takes one; reports what it throws.</summary>
         internal static object CallMethod(MonoBehaviour mb, string name, object value, bool required)
         {
@@ -532,7 +530,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Root;
         internal readonly string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
@@ -543,7 +540,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
         {
             m_Owner = owner;
-            m_Root = root;
             m_MethodName = methodName;
             m_Stack.Push(root);
         }

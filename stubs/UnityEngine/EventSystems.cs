@@ -26,8 +26,6 @@ namespace UnityEngine.EventSystems
 
         public BaseEventData(EventSystem eventSystem) { _eventSystem = eventSystem; }
 
-        public bool used { get; private set; }
-        public void Use() { used = true; }
         public BaseInputModule currentInputModule { get; internal set; }
 
         public GameObject selectedObject

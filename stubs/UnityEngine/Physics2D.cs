@@ -75,8 +75,6 @@ namespace UnityEngine
             else if (!isKinematic) m_AngularVelocity += torque / inertia * Mathf.Rad2Deg;
         }
 
-        public void AddForceAtPosition(Vector2 force, Vector2 position) { AddForceAtPosition(force, position, ForceMode2D.Force); }
-
         public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode)
         {
             Vector2 r = position - this.position;
@@ -121,15 +119,6 @@ namespace UnityEngine
             half = Vector2.zero;
             radius = -1f;
         }
-
-        public Bounds bounds
-        {
-            get
-            {
-                Shape(out Vector2 c, out Vector2 h, out float _);
-                return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(h.x * 2f, h.y * 2f, 0f));
-            }
-        }
     }
 
     public sealed class BoxCollider2D : Collider2D
@@ -157,23 +146,14 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A collision as one side sees it: collider is the other side, otherCollider this one.</summary>
+    /// <summary>A collision as one side sees it: collider is the other side.</summary>
     public class Collision2D
     {
-        internal Collision2D(Collider2D self, Collider2D other)
-        {
-            otherCollider = self;
-            collider = other;
-            Rigidbody2D a = other.attachedRigidbody, b = self.attachedRigidbody;
-            relativeVelocity = (a != null ? a.velocity : Vector2.zero) - (b != null ? b.velocity : Vector2.zero);
-        }
+        internal Collision2D(Collider2D other) { collider = other; }
 
         public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Vector2 relativeVelocity { get; }
     }
 
     public struct RaycastHit2D
@@ -183,8 +163,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public float fraction { get; set; }
         public Collider2D collider { get; set; }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
@@ -261,8 +239,8 @@ namespace UnityEngine
         static void Raise(Collider2D a, Collider2D b, bool trigger, string phase)
         {
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
-            Send(a, b, message, trigger ? (object)b : new Collision2D(a, b));
-            Send(b, a, message, trigger ? (object)a : new Collision2D(b, a));
+            Send(a, b, message, trigger ? (object)b : new Collision2D(b));
+            Send(b, a, message, trigger ? (object)a : new Collision2D(a));
         }
 
         static void Send(Collider2D self, Collider2D other, string message, object value)

@@ -59,7 +59,6 @@ namespace UnityEngine
         static string _persistent;
 
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
 
         /// <summary>Set by Quit, which first sends OnApplicationQuit to every live script; the host decides what quitting means.</summary>
         public static bool QuitRequested { get; internal set; }
@@ -84,7 +83,6 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f));
-        public Rect rect { get { return new Rect(0f, 0f, bounds.size.x * 100f, bounds.size.y * 100f); } }
 
         public static Sprite Create(string name) { return new Sprite { name = name }; }
     }
@@ -112,7 +110,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Terrain" };
+        static readonly string[] s_Names = { null, null, null, null, null, null, null, null, "Terrain" };
 
         public int value;
 

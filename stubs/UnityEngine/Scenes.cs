@@ -54,7 +54,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return m_Data?.name; } }
         public int buildIndex { get { return m_Data == null ? -1 : m_Data.buildIndex; } }
         public bool isLoaded { get { return m_Data != null && m_Data.loaded; } }
-        public GameObject[] GetRootGameObjects() { return Engine.ObjectsOf(m_Data).ToArray(); }
 
         public static bool operator ==(Scene a, Scene b) { return a.m_Data == b.m_Data; }
         public static bool operator !=(Scene a, Scene b) { return a.m_Data != b.m_Data; }
@@ -112,14 +111,11 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(int index) { LoadScene(index, LoadSceneMode.Single); }
-        public static void LoadScene(string name) { LoadScene(IndexOf(name), LoadSceneMode.Single); }
-        public static void LoadScene(string name, LoadSceneMode mode) { LoadScene(IndexOf(name), mode); }
 
         /// <summary>Loads at once (the host's first scene); the engine would finish it at the next frame.</summary>
         public static void LoadScene(int index, LoadSceneMode mode) { Activate(index, mode); }
 
         public static AsyncOperation LoadSceneAsync(int index) { return LoadSceneAsync(index, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string name) { return LoadSceneAsync(IndexOf(name), LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode) { return LoadSceneAsync(IndexOf(name), mode); }
 
         public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode)
@@ -132,7 +128,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(int index) { return Unload(s_Loaded.FirstOrDefault(s => s.buildIndex == index)); }
-        public static AsyncOperation UnloadSceneAsync(string name) { return Unload(s_Loaded.FirstOrDefault(s => s.name == name)); }
         public static AsyncOperation UnloadSceneAsync(Scene scene) { return Unload(scene.m_Data); }
 
         static AsyncOperation Unload(SceneData scene)

@@ -18,7 +18,6 @@ namespace UnityEngine.Video
 
         public delegate void EventHandler(VideoPlayer source);
 
-        public event EventHandler prepareCompleted;
         public event EventHandler loopPointReached;
 
         [NonSerialized] bool m_Prepared, m_Playing, m_PlayWhenPrepared;
@@ -30,8 +29,6 @@ namespace UnityEngine.Video
         public string url { get; set; }
         public bool isLooping { get; set; }
         public bool isPrepared { get { return m_Prepared; } }
-        public bool isPlaying { get { return m_Playing; } }
-        public double time { get { return m_Time; } }
 
         public void Prepare()
         {
@@ -46,15 +43,6 @@ namespace UnityEngine.Video
                 m_PlayWhenPrepared = true;
                 Prepare();
             }
-        }
-
-        public void Pause() { m_Playing = false; }
-
-        public void Stop()
-        {
-            m_Playing = m_Prepared = m_PlayWhenPrepared = false;
-            m_PrepareLeft = -1;
-            m_Time = 0;
         }
 
         void Raise(EventHandler handler)
@@ -78,7 +66,6 @@ namespace UnityEngine.Video
                 m_Prepared = true;
                 m_Playing |= m_PlayWhenPrepared;
                 m_PlayWhenPrepared = false;
-                Raise(prepareCompleted);
             }
             else if (m_Playing && (m_Time += dt) >= PlaySeconds)
             {
@@ -92,7 +79,7 @@ namespace UnityEngine.Video
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+    public enum AnalyticsResult { Ok }
 
     public static class Analytics
     {

@@ -14,8 +14,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> _calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { _calls.Add(call); }
-        public void RemoveListener(UnityAction call) { _calls.Remove(call); }
-        public void RemoveAllListeners() { _calls.Clear(); }
         public void Invoke() { foreach (UnityAction a in _calls.ToArray()) a(); }
     }
 
@@ -24,8 +22,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { _calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { _calls.Remove(call); }
-        public void RemoveAllListeners() { _calls.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in _calls.ToArray()) a(arg0); }
     }
 }
@@ -139,37 +135,33 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>A horizontal slider: value clamped to [minValue, maxValue], onValueChanged only on a change;
-    /// left/right moves step it by a tenth of the range, unless a neighbour lies that way.</summary>
+    /// <summary>A horizontal slider: value clamped to [0, 1], onValueChanged only on a change;
+    /// left/right moves step it by 0.1, unless a neighbour lies that way.</summary>
     [RequireComponent(typeof(RectTransform))]
     public class Slider : Selectable
     {
         public class SliderEvent : UnityEvent<float> { }
 
-        float _value, _min, _max = 1f;
+        float _value;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
         public float value { get { return _value; } set { Set(value); } }
-        public float minValue { get { return _min; } set { _min = value; Set(_value); } }
-        public float maxValue { get { return _max; } set { _max = value; Set(_value); } }
 
         void Set(float input)
         {
-            float v = Mathf.Clamp(input, _min, _max);
+            float v = Mathf.Clamp01(input);
             if (v == _value) return;
             _value = v;
             onValueChanged.Invoke(v);
         }
 
-        float stepSize { get { return (_max - _min) * 0.1f; } }
-
         public override void OnMove(AxisEventData eventData)
         {
             if (IsActive() && IsInteractable() && eventData.moveDir == MoveDirection.Left && FindSelectableOnLeft() == null)
-                Set(_value - stepSize);
+                Set(_value - 0.1f);
             else if (IsActive() && IsInteractable() && eventData.moveDir == MoveDirection.Right && FindSelectableOnRight() == null)
-                Set(_value + stepSize);
+                Set(_value + 0.1f);
             else base.OnMove(eventData);
         }
     }
