@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -84,6 +85,27 @@ public static class Parts
             foreach (string child in new[] { "Common", "LayoutA", "LayoutB" }) Node(child, map);
             return map;
         }).ToArray();
+    }
+
+    /// <summary>A garage's contents: four stat bars one under the other, the coins, the confirm legend, the car's preview,
+    /// name and description.</summary>
+    public static void Garage(CarsMenu_CS cars)
+    {
+        Stat_CS[] stats = new[] { "Engine", "Stability", "Wheels", "Traction" }.Select((name, i) =>
+        {
+            var stat = Node(name, cars, typeof(Button), typeof(Stat_CS)).GetComponent<Stat_CS>();
+            var price = Node("Price", stat);
+            return stat.Set("_id", i).Set("_statName", Label(stat, "Name")).Set("_fill", Add<Image>("Fill", stat))
+                .Set("_upgradePriceText", Label(price, "Price")).Set("_coinImage", Add<Image>("Coin", price)).Set("_cursor", Cursor(stat));
+        }).ToArray();
+        Chain(stats.Select(s => s.GetComponent<Button>()).ToArray());
+
+        var legend = Add<ButtonLegend_CS>("Confirm", cars);
+        legend.Set("_text", Label(legend));
+        cars.Set("_coinsImage", Add<Image>("Coin", cars)).Set("_coins", Label(Node("Coins", cars), "Coins")).Set("_confirmButton", legend)
+            .Set("_upgradeButton", Add<CanvasGroup>("Upgrade", cars)).Set("_carPreview", Add<Image>("Car", cars))
+            .Set("_carName", Add<TextMeshProUGUI>("Name", Node("NameBox", cars))).Set("_carDescriptions", Label(cars, "Description"))
+            .Set("_stat1", stats[0]).Set("_stat2", stats[1]).Set("_stat3", stats[2]).Set("_stat4", stats[3]);
     }
 
     /// <summary>A panel of the given type with its title.</summary>

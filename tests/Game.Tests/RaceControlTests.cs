@@ -125,7 +125,7 @@ public class RaceControlTests : RaceTest
 
         Press("Upgrade");
         ShowsPanel(PanelType.Cars);
-        Assert.Equal("Stat0", Selected.name);
+        Assert.Equal("Engine", Selected.name);
         Press("UISubmit");
         Assert.Equal(1, G.DataManager.Engine[0]);
         Assert.Equal(500 - DataManager_CS.GetPriceByLevel(0), G.DataManager.Coins[0]);

@@ -24,13 +24,6 @@ public static class RaceScene
             .Set("_configText", Label(c, "ConfigText")).Set("_configButtonText", Label(c, "ConfigButtonText"));
     }
 
-    static Stat_CS Stat(Transform parent, int id)
-    {
-        var s = Node("Stat" + id, parent, typeof(Button), typeof(Stat_CS)).GetComponent<Stat_CS>();
-        return s.Set("_id", id).Set("_statName", Label(Rect("NameBox", s), "Name")).Set("_fill", Add<Image>("Fill", s))
-            .Set("_upgradePriceText", Label(Rect("PriceBox", s), "Price")).Set("_coinImage", Add<Image>("Coin", s)).Set("_cursor", Cursor(s));
-    }
-
     public static void Build()
     {
         var camera = Node("Main Camera", null, typeof(Camera), typeof(CameraFollow2D));
@@ -117,7 +110,7 @@ public static class RaceScene
             .Set("_defaultSelected", Control<Button>("Back", credits, cancel: credits.OnBack));
 
         BuildFinish(canvas);
-        BuildGarage(canvas);
+        Garage(Panel<CarsMenu_InGame_CS>(canvas, PanelType.Cars, typeof(Button)));
 
         var splats = Node("Splats", canvas, typeof(CanvasGroup), typeof(Splats_CS)).GetComponent<Splats_CS>();
         splats.Set("_splats", Enumerable.Range(0, 3).Select(i => Add<Image>("Splat" + i, splats)).ToArray());
@@ -205,18 +198,5 @@ public static class RaceScene
             .Set("_winIllustrationSprites", new[] { Sprite.Create("Win") }).Set("_destroyedIllustrationSprites", new[] { Sprite.Create("Destroyed") })
             .Set("_valutImages", new[] { Add<Image>("Coin", finish) }).Set("_coins", coins).Set("_retry", retry.gameObject).Set("_home", home.gameObject)
             .Set("_upgrade", Node("Upgrade", finish)).Set("_defaultSelected", retry);
-    }
-
-    static void BuildGarage(Transform canvas)
-    {
-        var cars = Panel<CarsMenu_InGame_CS>(canvas, PanelType.Cars, typeof(Button));
-        Stat_CS[] stats = Enumerable.Range(0, 4).Select(i => Stat(cars.transform, i)).ToArray();
-        Chain(stats.Select(s => s.GetComponent<Button>()).ToArray());
-        var confirm = Add<ButtonLegend_CS>("Confirm", cars);
-        confirm.Set("_text", Label(confirm, "Text"));
-        cars.Set("_coinsImage", Add<Image>("CoinImage", cars)).Set("_coins", Label(Rect("CoinsBox", cars), "Coins")).Set("_confirmButton", confirm)
-            .Set("_upgradeButton", Add<CanvasGroup>("UpgradeLegend", cars)).Set("_carPreview", Add<Image>("Preview", cars))
-            .Set("_carName", Add<TextMeshProUGUI>("Name", Rect("NameBox", cars))).Set("_carDescriptions", Label(cars, "Description"))
-            .Set("_stat1", stats[0]).Set("_stat2", stats[1]).Set("_stat3", stats[2]).Set("_stat4", stats[3]);
     }
 }

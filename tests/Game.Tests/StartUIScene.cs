@@ -1,5 +1,4 @@
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using static Parts;
@@ -131,22 +130,8 @@ public static class StartUIScene
         var cars = Panel<CarsMenu_StartUI_CS>(root, PanelType.Cars, typeof(Button));
         cars.GetComponent<Button>().onClick.AddListener(cars.OnSubmit);
         On(cars, cancel: cars.OnBack);
-        Stat_CS[] stats = new[] { "Engine", "Stability", "Wheels", "Traction" }.Select((name, i) =>
-        {
-            var stat = Node(name, cars, typeof(Button), typeof(Stat_CS)).GetComponent<Stat_CS>();
-            var price = Node("Price", stat);
-            return stat.Set("_id", i).Set("_statName", Label(stat, "Name")).Set("_fill", Add<Image>("Fill", stat))
-                .Set("_upgradePriceText", Label(price, "Price")).Set("_coinImage", Add<Image>("Coin", price)).Set("_cursor", Cursor(stat));
-        }).ToArray();
-        Chain(stats.Select(s => s.GetComponent<Button>()).ToArray());
-
-        var legend = Add<ButtonLegend_CS>("Confirm", cars);
-        legend.Set("_text", Label(legend));
-        cars.Set("_defaultSelected", cars.GetComponent<Button>()).Set("_coinsImage", Add<Image>("Coin", cars))
-            .Set("_coins", Label(Node("Coins", cars), "Coins")).Set("_confirmButton", legend).Set("_upgradeButton", Add<CanvasGroup>("Upgrade", cars))
-            .Set("_carPreview", Add<Image>("Car", cars)).Set("_carName", Add<TextMeshProUGUI>("Name", Node("NameBox", cars)))
-            .Set("_carDescriptions", Label(cars, "Description")).Set("_stat1", stats[0]).Set("_stat2", stats[1]).Set("_stat3", stats[2])
-            .Set("_stat4", stats[3]);
+        Parts.Garage(cars);
+        cars.Set("_defaultSelected", cars.GetComponent<Button>());
     }
 
     static void Options(Transform root)
