@@ -87,9 +87,8 @@ public class BridgeVolume_CS : MonoBehaviour
             // sets it.
             if (started)
             {
-                // The smoothing starts from the source's pitch but the result is applied to the
-                // volume, clamped to at most 1.
-                float newSound = Mathf.SmoothDamp(source.pitch, soundpitch + soundadd, ref y, 0.7f);
+                // The volume is smoothed from its own value, clamped to at most 1.
+                float newSound = Mathf.SmoothDamp(source.volume, soundpitch + soundadd, ref y, 0.7f);
                 if (newSound > 1)
                 {
                     newSound = 1;

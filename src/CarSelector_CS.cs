@@ -14,9 +14,8 @@ public class CarSelector_CS : MonoBehaviour {
 
     public void Set(int id, bool isOpen) {
         _isOpen = isOpen;
+        _indicators[_currentID].SetSelected(false);
         _currentID = id;
-        // Does not clear the indicator chosen before, so calling Set with a new id leaves two
-        // marked.
         _indicators[id].SetSelected(true);
         if (isOpen) {
             this.GetComponent<CanvasGroup>().ActivateCanvas();

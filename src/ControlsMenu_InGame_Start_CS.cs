@@ -38,14 +38,16 @@ public class ControlsMenu_InGame_Start_CS : ControlsMenu_CS
             });
 
             SetReady(0.1f);
-            // Background fades over 3 seconds, independently of the panel slide.
-            _background.DOFade(1, 3);
+            // Background fades over 3 seconds, independently of the panel slide, also on unscaled
+            // time so it shows while the game is paused.
+            _background.DOFade(1, 3).SetUpdate(true);
         }
     }
 
     public override void HidePanel(System.Action func = null)
     {
         base.HidePanel(func);
+        _background.DOKill();
         _background.DOFade(0, 3);
     }
 

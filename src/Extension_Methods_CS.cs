@@ -94,11 +94,10 @@ public static class Extension_Methods_CS
         var s = string.Format("{0:0.00}", myNumber);
 
         // When both decimals are zero the whole part is returned. For example 3.001 formats as
-        // "3.00" and returns "3".
+        // "3.00" and returns "3", and 2.999 rounds to "3.00" and returns "3".
         if (s.EndsWith("00"))
         {
-            // The int cast truncates toward zero.
-            return ((int)myNumber).ToString();
+            return s.Remove(s.Length - 3);
         }
         else
         {

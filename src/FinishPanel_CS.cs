@@ -199,7 +199,7 @@ public class FinishPanel_CS : Main_UI_Panel_CS
         
         
         yield return new WaitForSecondsRealtime(4f);
-        StartCoroutine(Bounce());
+        StartCoroutine("Bounce");
     }
 
     void StopBounce()

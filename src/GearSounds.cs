@@ -25,8 +25,7 @@ public class GearSounds : MonoBehaviour {
     {
         if(collision.collider.gameObject.tag == "TerrainSegment")
         {
-            // Checks the music mute key, not the sounds mute key.
-            if(sound && !DataInterface_CS.GetBool("Music_Mute"))
+            if(sound && !DataInterface_CS.GetBool("Sounds_Mute"))
             {
                 source.Play();
                 sound = false;

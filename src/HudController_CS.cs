@@ -142,8 +142,8 @@ public class HudController_CS : Main_UI_Panel_CS {
 
     private void SetTimer() {
         if ( !G.GameControl.IsGameEnded ) {
-            // Real elapsed seconds are halved and floored: 90 s shows as 45. Once the game ends,
-            // the last value stays.
+            // The scaled seconds since GO are halved back to real seconds, since the race runs at
+            // G.TIME_SCALE, and floored. Once the game ends, the last value stays.
             _timer.text = Mathf.Floor( ( Time.time - G.GameControl.StartTime ) / 2f ).ToTimeString();    
         }
     }

@@ -43,6 +43,7 @@ public class LoadingScreen_CS : MonoBehaviour {
         }
         else {
             _minLoadingTime = 100f;
+            _isFast = false;
 
             InvokeRepeating(nameof(UpdateText), 0f, 0.07f);
         }

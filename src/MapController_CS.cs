@@ -191,9 +191,8 @@ public class MapController_CS : Main_UI_Panel_CS {
 
     public override void LoseFocus() {
         if( IsOnFocus ) {
-            // Assumes the event system has a current selection while focused; a null selection
-            // would throw here.
-            _lastSelected = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>();
+            // With nothing selected, nothing is saved.
+            _lastSelected = EventSystem.current.currentSelectedGameObject?.GetComponent<Selectable>();
 
             if( _isShowingTrackInfo ) {
                 _trackInfoPanel.LoseFocus();

@@ -83,7 +83,7 @@ public abstract class MapNode_CS : MonoBehaviour {
         {
             _nodeType = NodeType.Track;
         }
-        else if ( type == typeof( IntersectionNode_CS ) )
+        else if ( typeof( IntersectionNode_CS ).IsAssignableFrom( type ) )
         {
             _nodeType = NodeType.Intersection;
         }

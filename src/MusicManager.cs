@@ -142,6 +142,8 @@ public class MusicManager : MonoBehaviour
         if (_audioSource.clip != newClip)
         {
             _audioSource.DOKill();
+            // The killed fade-back would have ended the end-game quiet mode; the new clip ends it.
+            _isLowVolumeForEndGame = false;
             // A normal switch fades out over 1 s first. After an intro, the volume is set directly
             // with no fade-out.
             if (!_isIntro)
@@ -160,6 +162,7 @@ public class MusicManager : MonoBehaviour
         else if(id != -1)
         {
             _audioSource.time = 0;
+            _audioSource.Play();
         }
 
         yield return null;

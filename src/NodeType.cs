@@ -1,5 +1,5 @@
 /// <summary>
-/// Kind of map node; 0 is None so nodes of other kinds (off-screen intersections) are not taken for tracks.
+/// Kind of map node; 0 is None so a node of no known kind is not taken for a track.
 /// </summary>
 public enum NodeType
 {

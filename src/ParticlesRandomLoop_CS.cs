@@ -11,7 +11,7 @@ public class ParticlesRandomLoop_CS : MonoBehaviour {
 		Invoke("StartParticles", Random.Range(0.5f, 3f));
 	}
 	
-	void OnPaticleSystemStopped()
+	void OnParticleSystemStopped()
 	{
 		Invoke("StartParticles", Random.Range(2f, 4f));
 	}

@@ -11,15 +11,15 @@ public class PlaySfx_CS : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Unless playOnPause is set, playback follows Time.timeScale: paused at 0 and played again
-		// once time runs.
+		// Unless playOnPause is set, playback follows Time.timeScale: paused at 0 and resumed
+		// once time runs; a clip that has ended stays stopped.
 		if (!playOnPause) {
 			if (Time.timeScale == 0) {
 				if (audioSource.isPlaying)
 					audioSource.Pause();
 			} else
 			if (!audioSource.isPlaying)
-				audioSource.Play();
+				audioSource.UnPause();
 		}
 	}
 

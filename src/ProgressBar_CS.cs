@@ -128,6 +128,7 @@ public class ProgressBar_CS : MonoBehaviour, IComparer<TimerAdd_CS>
     /// </summary>
     void SetFuels()
     {
+        if (_player == null) return;
         bool fuelAvailable = false;
         for (int i = 0; i < _fuels.Length; i++)
         {

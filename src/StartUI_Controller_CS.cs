@@ -58,8 +58,8 @@ public class StartUI_Controller_CS : MonoBehaviour
             // Input stays off while the pause panel shows or hides; the panel's callback turns it
             // back on.
             G.PlayerUI.isPlaying = false;
-            // Throws if nothing is selected in the EventSystem when pause opens.
-            _selectedBeforePause = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>();
+            // With nothing selected, nothing is restored on resume.
+            _selectedBeforePause = EventSystem.current.currentSelectedGameObject?.GetComponent<Selectable>();
             _controller.GetPanel(_controller.LastPanel).LoseFocus();
             _pauseMenu.ShowPanel(ReactivateControls);
         }
@@ -70,7 +70,7 @@ public class StartUI_Controller_CS : MonoBehaviour
             _controller.GetPanel(_controller.LastPanel).SetOnFocus();
             // Restores the control that had focus before pausing; the stored reference is cleared
             // so it is not reused.
-            _selectedBeforePause.Select();
+            _selectedBeforePause?.Select();
             _selectedBeforePause = null;
         }
     }

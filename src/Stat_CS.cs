@@ -55,6 +55,7 @@ public class Stat_CS : MonoBehaviour, ISubmitHandler, ICancelHandler, ISelectHan
             _upgradePriceText.transform.parent.gameObject.SetActive(false);
             return;
         }
+        _upgradePriceText.transform.parent.gameObject.SetActive(true);
         _coinImage.sprite = G.DataManager.tracksData[G.DataManager.LastTrackID].coinSprite;
         _upgradePriceText.text = DataManager_CS.GetPriceByLevel(value).ToString();
     }

@@ -42,6 +42,7 @@ public class MapTests : UITest
         Assert.True(CursorAt("Track0"));
         Assert.Equal("HERO VS Boss 1 | BEST DISTANCE: 42 ft", Bar);
 
+        Assert.Equal(NodeType.Intersection, GameObject.Find("OffScreen").GetComponent<MapNode_CS>().NodeType);
         Cursor("Right");
         Assert.True(CursorAt("Intersection"));
         Assert.Equal("", Bar);
@@ -192,6 +193,16 @@ public class MapTests : UITest
         Assert.NotEqual(Color.white, GameObject.Find("Coins").GetComponentInChildren<Text>().color);
         Assert.NotEqual(Color.white, GameObject.Find("Stability").transform.Find("Price").GetComponentInChildren<Text>().color);
         Assert.False(Played("kaChingSound"));
+
+        Tap("UICancel");
+        Submit("UICancel");
+        Cursor("Right");
+        Cursor("Up");
+        Submit();
+        Tap("UISubmit");
+        Submit();
+        Assert.Equal(1, G.DataManager.LastTrackID);
+        Assert.True(GameObject.Find("Engine").transform.Find("Price").gameObject.activeSelf);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using Rewired;
 using RewiredConsts;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -56,6 +57,16 @@ public class MenuTests : UITest
         music.time = 5f;
         G.MusicManager.PlayMusic(1);
         Assert.Equal(0f, music.time);
+
+        G.SFXManager.GameOver();
+        G.MusicManager.PlayMusic(2);
+        Engine.RunSeconds(2.2f);
+        G.MusicManager.Volume = 1f;
+        Assert.Equal(0.7f, music.volume, 3);
+        G.MusicManager.StopMusic();
+        G.MusicManager.PlayMusic(2);
+        Engine.Step();
+        Assert.True(music.isPlaying);
     }
 
     [Fact]
@@ -278,6 +289,13 @@ public class MenuTests : UITest
         Assert.True(G.PlayerUI.isPlaying);
         Submit("Pausa");
         Assert.True(Find<PauseMenu_Start_CS>().IsOpen);
+
+        Submit();
+        EventSystem.current.SetSelectedGameObject(null);
+        Submit("Pausa");
+        Assert.True(Find<PauseMenu_Start_CS>().IsOpen);
+        Submit();
+        Assert.False(Find<PauseMenu_Start_CS>().IsOpen);
     }
 
     /// <summary>From the start UI: press start, then Options.</summary>

@@ -19,6 +19,8 @@ public class RaceControlTests : RaceTest
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Played("Himalaya"));
         Assert.Contains("EasyLevelStarted_0", Analytics.Events);
+        Engine.RunSeconds(3f);
+        Assert.Equal(1f, Object.FindObjectOfType<ControlsMenu_InGame_Start_CS>().transform.Find("Background").GetComponent<Image>().color.a, 3);
 
         Press("UISubmit");
         Engine.RunSeconds(1.5f);

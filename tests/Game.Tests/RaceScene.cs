@@ -102,7 +102,9 @@ public static class RaceScene
         var controls = Controls<ControlsMenu_InGame_CS>(canvas, PanelType.Controls);
         controls.Set("_defaultSelected", Control<Button>("Back", controls, cancel: controls.OnBack));
         var controlsStart = Controls<ControlsMenu_InGame_Start_CS>(canvas, PanelType.Controls_Start);
-        controlsStart.Set("_background", Add<Image>("Background", controlsStart))
+        var background = Add<Image>("Background", controlsStart);
+        background.color = new Color(1f, 1f, 1f, 0f);
+        controlsStart.Set("_background", background)
             .Set("_defaultSelected", Control<Button>("Play", controlsStart, controlsStart.OnPlay, cancel: controlsStart.OnBack));
 
         var credits = Panel<Credits_InGame_CS>(canvas, PanelType.Credits);
