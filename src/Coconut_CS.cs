@@ -47,10 +47,12 @@ public class Coconut_CS : MonoBehaviour
 
 
     /// <summary>
-    /// Particles appear whenever the coconut is destroyed, including on scene unload.
+    /// Particles appear whenever the coconut is destroyed, but not while the scene unloads or the
+    /// game quits.
     /// </summary>
     void OnDestroy()
     {
+        if (!gameObject.scene.isLoaded) return;
 
         if (particles != null)
         {

@@ -208,8 +208,8 @@ public class FinishPanel_CS : Main_UI_Panel_CS
         {
             StopCoroutine("Bounce");
             _statsToBounce[i].statName.DOKill();
-            _statsToBounce[i].statValue.localScale = Vector3.one;
-            _statsToBounce[i].statName.DOKill();
+            _statsToBounce[i].statName.localScale = Vector3.one;
+            _statsToBounce[i].statValue.DOKill();
             _statsToBounce[i].statValue.localScale = Vector3.one;
         }
     }

@@ -35,10 +35,13 @@ public class Messages_CS : MonoBehaviour
 		// Reuses the running air-time pop-up until it goes inactive; a new one is only created
 		// once the old one has finished.
 		if (_airTimeMessage == null || (_airTimeMessage != null && !_airTimeMessage.IsActive))
+		{
 			_airTimeMessage = NewHUDMessage(HUD_MESSAGE_TYPE.Air);
+			_lastAirTimeUpdate = float.NegativeInfinity;
+		}
 
 		// Throttles the text to at most one change every 0.2 seconds, so a per-frame caller
-		// doesn't rewrite it every frame.
+		// doesn't rewrite it every frame; a new pop-up gets its value at once.
 		if ((Time.time - _lastAirTimeUpdate) > 0.2f)
 		{
 			_lastAirTimeUpdate = Time.time;
@@ -77,10 +80,9 @@ public class Messages_CS : MonoBehaviour
 
 	private IEnumerator ShowCentralMessage(int messageIndex,object value)
 	{		
-		// Waits for both central notices to finish, so a new record and a waypoint never show at
-		// the same time.
-		yield return new WaitWhile(() => _wayPoint.IsShowing);
-		yield return new WaitWhile(() => _newRecord.IsShowing); 
+		// Waits until neither central notice is showing, checked together, so a new record and a
+		// waypoint never show at the same time.
+		yield return new WaitWhile(() => _wayPoint.IsShowing || _newRecord.IsShowing);
 
 		if (messageIndex == 0)
 			_newRecord.Show();

@@ -29,6 +29,7 @@ public class SFXManager : MonoBehaviour {
     [Header ("GAME SFX")]
 	[SerializeField] private AudioClip explosion;	
 	private const int SCALE_FACTOR = 1;
+	private const float GASOLINE_LEVEL = 0.4f;
 	private AudioSource _UI_audioSource;
 	private AudioSource _game_audioSource;
 	private AudioSource _powerUpAudioSource;
@@ -119,8 +120,8 @@ public class SFXManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Applies v to every tracked source; DOKill first stops any running fade so it cannot
-    /// overwrite the new volume afterwards.
+    /// Applies v to every tracked source, the gasoline warning at its own level; DOKill first stops
+    /// any running fade so it cannot overwrite the new volume afterwards.
     /// </summary>
     void SetAudioSourcesVolume(float v)
     {
@@ -137,7 +138,7 @@ public class SFXManager : MonoBehaviour {
             if(a != null)
             {
                 a.DOKill();
-                a.volume = v * SCALE_FACTOR;
+                a.volume = v * SCALE_FACTOR * (a == gasolineSource ? GASOLINE_LEVEL : 1);
             }
         }
 
@@ -406,7 +407,7 @@ public class SFXManager : MonoBehaviour {
         }
         
         // The warning plays at 40% of the stored volume.
-        gasolineSource.volume = Volume * SCALE_FACTOR * 0.4f;
+        gasolineSource.volume = Volume * SCALE_FACTOR * GASOLINE_LEVEL;
         gasolineSource.Play();
     }
 

@@ -33,7 +33,8 @@ public class SmallRock_CS : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Runs on every destroy, including scene unload, so particles can spawn then too.
+        // No particles while the scene unloads or the game quits.
+        if (!gameObject.scene.isLoaded) return;
         Instantiate(particles, transform.position, transform.rotation);
     }
 }
