@@ -45,8 +45,6 @@ public class BlockDistanceEnable_CS : MonoBehaviour
                 if(tracks[i] != null)
                 {
                     float carX = G.GameControl.Car.transform.position.x;
-                    float carDistBehind = Mathf.Abs(carX - (tracks[i].transform.position.x + 300));
-                    float carDistFront = Mathf.Abs(carX - tracks[i].transform.position.x);
                     // Each track is treated as spanning 300 units from its position. Example,
                     // track at x=1000: active while the car is between 850 and 1450.
                     if (carX > tracks[i].transform.position.x - activationDist && carX < (tracks[i].transform.position.x + 300 + activationDist))

@@ -68,7 +68,7 @@ public class BridgeVolume_CS : MonoBehaviour
             if (move)
             {
                 // The bridge volume rises with engine rpm; 3000 rpm adds 1.
-                soundadd = Mathf.Abs((float)(vehicle.GetRpm()) / 3000.0f);
+                soundadd = Mathf.Abs(vehicle.GetRpm() / 3000.0f);
                 soundpitch += 0.03f;
                 if (soundpitch >= soundPitchMax)
                 {

@@ -54,9 +54,8 @@ public class CameraFollow2D : MonoBehaviour
                 float PosX = Mathf.Lerp(transform.position.x, targetPos.x, Time.deltaTime * delayX);
                 float PosY = Mathf.Lerp(transform.position.y, targetPos.y, Time.deltaTime * delayY);
                 transform.position = new Vector3(PosX, PosY, transform.position.z);
-                float SizeDistance = 0;
                 // Zoom grows with speed. Example: at 20 units/s the target size is startSize + 10.
-                SizeDistance = startSize + (Mathf.Abs(target.GetComponent<Rigidbody2D>().velocity.magnitude)) / 2;
+                float SizeDistance = startSize + (Mathf.Abs(target.GetComponent<Rigidbody2D>().velocity.magnitude)) / 2;
                 // The larger of the speed term and the terrain distance wins.
                 SizeDistance = Mathf.Max(SizeDistance, startSize + target.GetComponent<Vehicle_CS>().TerrainDistance());
 

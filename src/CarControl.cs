@@ -155,7 +155,6 @@ public class CarControl : MonoBehaviour
             speedMax = speed;
         }
 
-        float speedN = speed / speedMax;
 
 
     }

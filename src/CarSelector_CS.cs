@@ -60,7 +60,7 @@ public static class IndicatorExtension {
         }
         else {
             image.GetComponentInChildren<Text>().color = Color.black;
-            image.transform.GetChild(0).gameObject.gameObject.SetActive(false);
+            image.transform.GetChild(0).gameObject.SetActive(false);
         }
     }
 }

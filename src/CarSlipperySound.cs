@@ -31,7 +31,7 @@ public class CarSlipperySound : MonoBehaviour
         {
             // 1000 rpm adds 1 to the target pitch, three times the sensitivity of the bridge
             // sound.
-            soundadd = Mathf.Abs((float)(vehicle.GetRpm()) / 1000.0f);
+            soundadd = Mathf.Abs(vehicle.GetRpm() / 1000.0f);
             soundpitch += 0.03f;
             if (soundpitch >= soundPitchMax)
             {

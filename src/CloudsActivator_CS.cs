@@ -14,7 +14,7 @@ public class CloudsActivator_CS : MonoBehaviour {
         {
             // All tagged clouds start hidden, and the list is fixed at Start, so clouds created
             // later are ignored.
-            transforms[i].gameObject.SetActive(false);
+            transforms[i].SetActive(false);
         }
         // The random start offset staggers the checks. After that the check runs every 0.1 s.
         InvokeRepeating("Select", Random.Range(0.1f, 0.9f), 0.1f);
@@ -48,11 +48,11 @@ public class CloudsActivator_CS : MonoBehaviour {
                     if (transforms[i].transform.position.x < car.transform.position.x + 100 &&
                         transforms[i].transform.position.x > car.transform.position.x - 100)
                     {
-                        transforms[i].gameObject.SetActive(true);
+                        transforms[i].SetActive(true);
                     }
                     else
                     {
-                        transforms[i].gameObject.SetActive(false);
+                        transforms[i].SetActive(false);
                     }
                 }
             }

@@ -56,7 +56,7 @@ public class Coconut_CS : MonoBehaviour
 
         if (particles != null)
         {
-            GameObject prt = (GameObject)Instantiate(particles, transform.position, transform.rotation);
+            Instantiate(particles, transform.position, transform.rotation);
 
         }
         else

@@ -72,9 +72,9 @@ public abstract class ControlsMenu_CS : Main_UI_Panel_CS
         {
             // Child 1 holds layout A and child 2 layout B; exactly one of them is shown.
             var map = _controllersMaps[map_id].transform.GetChild(1);
-            map.gameObject.SetActive(G.RewiredManager.CurrentLayout == Layout.LayoutA ? true : false);
+            map.gameObject.SetActive(G.RewiredManager.CurrentLayout == Layout.LayoutA);
 
-            _controllersMaps[map_id].transform.GetChild(2).gameObject.SetActive(G.RewiredManager.CurrentLayout == Layout.LayoutB ? true : false);
+            _controllersMaps[map_id].transform.GetChild(2).gameObject.SetActive(G.RewiredManager.CurrentLayout == Layout.LayoutB);
 
             //Coloca o texto com a disponibilidade pra troca de controles
             if (_configButton != null)

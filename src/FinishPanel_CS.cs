@@ -117,7 +117,7 @@ public class FinishPanel_CS : Main_UI_Panel_CS
         {
             _title.GetComponent<TextMeshProUGUI>().text = "You Won!";
         }
-        _distance.text = Extension_Methods_CS.DoFormat(distance)+" ft";
+        _distance.text = distance.DoFormat()+" ft";
         _money.text = money.ToString();
         _airTime.text = airTime.ToString();
         _frontFlips.text = frontFlips.ToString();

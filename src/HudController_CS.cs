@@ -63,7 +63,7 @@ public class HudController_CS : Main_UI_Panel_CS {
         _powerUpDashRT = ( RectTransform )_powerUpDash.transform;
         _dashBoardRT = ( RectTransform )_dashBoard.transform;
         // The timer's parent is slid, not the text itself.
-        _timerRT = (RectTransform)_timer.transform.parent.transform;
+        _timerRT = (RectTransform)_timer.transform.parent;
 
         _hudCoins.Set();
 

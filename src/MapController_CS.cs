@@ -87,7 +87,7 @@ public class MapController_CS : Main_UI_Panel_CS {
 
             FocusDefault();
 
-            Extension_Methods_CS.ActivateCanvas(_canvasGroup, 1f);
+            _canvasGroup.ActivateCanvas(1f);
 
             _infoBar.HideInfoFast();
             _isShowingTrackInfo = false;
@@ -159,7 +159,7 @@ public class MapController_CS : Main_UI_Panel_CS {
                     .OnComplete( () => {
                         _trackInfoPanel.HidePanel();
 
-                        Extension_Methods_CS.DeactivateCanvas(_canvasGroup);
+                        _canvasGroup.DeactivateCanvas();
                         if ( func != null )
                         {
                             func();

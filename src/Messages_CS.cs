@@ -34,7 +34,7 @@ public class Messages_CS : MonoBehaviour
 	{
 		// Reuses the running air-time pop-up until it goes inactive; a new one is only created
 		// once the old one has finished.
-		if (_airTimeMessage == null || (_airTimeMessage != null && !_airTimeMessage.IsActive))
+		if (_airTimeMessage == null || !_airTimeMessage.IsActive)
 		{
 			_airTimeMessage = NewHUDMessage(HUD_MESSAGE_TYPE.Air);
 			_lastAirTimeUpdate = float.NegativeInfinity;
@@ -56,7 +56,7 @@ public class Messages_CS : MonoBehaviour
 
 	public void AddBackFlip(int flips)
 	{
-		if (_backflipsMessage == null || (_backflipsMessage != null && !_backflipsMessage.IsActive))
+		if (_backflipsMessage == null || !_backflipsMessage.IsActive)
 			_backflipsMessage = NewHUDMessage(HUD_MESSAGE_TYPE.Back);
 
 		_backflipsMessage.SetString("x"+flips.ToString(),true);
@@ -64,7 +64,7 @@ public class Messages_CS : MonoBehaviour
 
 	public void AddFrontflips(int flips)
 	{
-		if (_frontflipsMessage == null || (_frontflipsMessage != null && !_frontflipsMessage.IsActive))
+		if (_frontflipsMessage == null || !_frontflipsMessage.IsActive)
 			_frontflipsMessage = NewHUDMessage(HUD_MESSAGE_TYPE.Front);
 
 		_frontflipsMessage.SetString("x"+flips.ToString(),true);

@@ -16,8 +16,6 @@ public class ObjectPlacer_CS : MonoBehaviour {
 		if (!done) 
 		{
 			done = true;
-
-			float lastPosition = this.transform.position.x;
 		}
 	}
 	

@@ -9,7 +9,7 @@ public class PrefabSpawner : MonoBehaviour {
 	void Start () {
 		// Spawns one copy of pref at this object's position and rotation and parents it here, so
 		// moving or destroying the spawner carries the copy with it.
-		obj = (GameObject)GameObject.Instantiate (pref, this.transform.position, this.transform.rotation);
+		obj = Instantiate (pref, this.transform.position, this.transform.rotation);
 		obj.transform.parent = this.gameObject.transform;
 	}
 	

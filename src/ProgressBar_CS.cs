@@ -235,7 +235,7 @@ public static class ProgressBarExtensions
     {
         UnityEngine.UI.Image image = indicator.GetComponentInChildren<UnityEngine.UI.Image>();
         image.color = new Color(1, 1, 1, 0);
-        image.DOFade(1, .5f).SetEase(Ease.InQuad).SetLoops(-1, LoopType.Yoyo); ;
+        image.DOFade(1, .5f).SetEase(Ease.InQuad).SetLoops(-1, LoopType.Yoyo);
     }
 
     public static void ActivateFuel(this RectTransform indicator)
@@ -261,7 +261,7 @@ public static class ProgressBarExtensions
         {
             UnityEngine.UI.Image image = indicator.GetComponentInChildren<UnityEngine.UI.Image>();
             image.DOKill(false);
-            image.color = new Color(1, 1, 1, 0); ;
+            image.color = new Color(1, 1, 1, 0);
         });
     }
 }

@@ -49,7 +49,6 @@ public class StormManager_CS : MonoBehaviour
                 }
 
                 Vector2 posRight = camera.ViewportToWorldPoint(new Vector3(1, 1, 10));
-                Vector2 posLeft = camera.ViewportToWorldPoint(new Vector3(0, 0, 10));
                 // The storm is placed ahead of the right edge of the view, further out at higher
                 // speed. For example, edge x = 50, offset 95, speed 10 and multiplier 2.4 give x =
                 // 169.

@@ -59,8 +59,8 @@ public class TrackInfoPanel_CS : UIPanel_CS {
             _isOpen = true;
 
             _showingDifficultyButtons = false;
-            Extension_Methods_CS.ActivateCanvas( _infos, 1f );
-            Extension_Methods_CS.DeactivateCanvas( _difficultyButtons );
+            _infos.ActivateCanvas( 1f );
+            _difficultyButtons.DeactivateCanvas();
 
             int trackID = G.DataManager.LastTrackID;
             // Indexed by track ID, so the sprites found under the resource folder must line up
@@ -69,7 +69,7 @@ public class TrackInfoPanel_CS : UIPanel_CS {
             _cityName.text = G.DataManager.tracksData[trackID].name;
             _cityDescription.text = G.DataManager.tracksData[trackID].Description;
             if( G.DataManager.tracksData[trackID].Completed ) {
-                _distance.text = Extension_Methods_CS.ToTimeString(G.DataManager.tracksData[trackID].BestTime);
+                _distance.text = G.DataManager.tracksData[trackID].BestTime.ToTimeString();
                 _bossDefeated.SetActive(true);
                 _hardButton.enabled = true;
                 _hardButton.GetComponentInChildren<Text>().color = Color.white;
@@ -88,7 +88,7 @@ public class TrackInfoPanel_CS : UIPanel_CS {
                 .SetLoops( -1, LoopType.Yoyo )
                 .SetEase( Ease.InOutSine );
 
-            Extension_Methods_CS.ActivateCanvas(_canvasGroup, 1f);
+            _canvasGroup.ActivateCanvas(1f);
             FocusDefault();
 
             _showFunc = func;
@@ -135,7 +135,7 @@ public class TrackInfoPanel_CS : UIPanel_CS {
     /// </summary>
     public void OnHideAnimationCompleted() {
         if( !_isOpen ) {
-            Extension_Methods_CS.DeactivateCanvas(_canvasGroup);
+            _canvasGroup.DeactivateCanvas();
 
             _cityName.transform.DOKill(true);
 
@@ -159,8 +159,8 @@ public class TrackInfoPanel_CS : UIPanel_CS {
 
     public void OnTrackSelection()
     {
-        Extension_Methods_CS.DeactivateCanvas(_infos);
-        Extension_Methods_CS.ActivateCanvas(_difficultyButtons, 1f);
+        _infos.DeactivateCanvas();
+        _difficultyButtons.ActivateCanvas(1f);
 
         // Preselects the difficulty last chosen for this track: 0 means normal, anything else
         // hard.
@@ -317,8 +317,8 @@ public class TrackInfoPanel_CS : UIPanel_CS {
 
         // Goes back to the panel's default selection and the info view, leaving the panel open.
         _defaultSelected.Select();
-        Extension_Methods_CS.ActivateCanvas( _infos, 1f );
-        Extension_Methods_CS.DeactivateCanvas( _difficultyButtons );
+        _infos.ActivateCanvas( 1f );
+        _difficultyButtons.DeactivateCanvas();
         _showingDifficultyButtons = false;
     }
 
