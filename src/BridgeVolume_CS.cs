@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class BridgeVolume_CS : MonoBehaviour
 {
-    private float soundpitch = 1f;
-    private float soundPitchMax = 1.7f;
+    private float soundVolume = 1f;
+    private float soundVolumeMax = 1.7f;
     private Vehicle_CS vehicle;
-    private float y = 0.2f;
+    private float volumeVelocity = 0.2f;
     private bool started;
     private AudioSource source;
     private bool move;
@@ -69,18 +69,18 @@ public class BridgeVolume_CS : MonoBehaviour
             {
                 // The bridge volume rises with engine rpm; 3000 rpm adds 1.
                 soundadd = Mathf.Abs(vehicle.GetRpm() / 3000.0f);
-                soundpitch += 0.03f;
-                if (soundpitch >= soundPitchMax)
+                soundVolume += 0.03f;
+                if (soundVolume >= soundVolumeMax)
                 {
-                    soundpitch = soundPitchMax;
+                    soundVolume = soundVolumeMax;
                 }
             }
             else
             {
-                soundpitch -= 0.1f;
-                if (soundpitch <= 0.05f)
+                soundVolume -= 0.1f;
+                if (soundVolume <= 0.05f)
                 {
-                    soundpitch = 0.05f;
+                    soundVolume = 0.05f;
                 }
             }
             // started is never set in the shown code, so this branch only runs if something else
@@ -88,7 +88,7 @@ public class BridgeVolume_CS : MonoBehaviour
             if (started)
             {
                 // The volume is smoothed from its own value, clamped to at most 1.
-                float newSound = Mathf.SmoothDamp(source.volume, soundpitch + soundadd, ref y, 0.7f);
+                float newSound = Mathf.SmoothDamp(source.volume, soundVolume + soundadd, ref volumeVelocity, 0.7f);
                 if (newSound > 1)
                 {
                     newSound = 1;

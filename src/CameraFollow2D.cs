@@ -55,16 +55,16 @@ public class CameraFollow2D : MonoBehaviour
                 float PosY = Mathf.Lerp(transform.position.y, targetPos.y, Time.deltaTime * delayY);
                 transform.position = new Vector3(PosX, PosY, transform.position.z);
                 // Zoom grows with speed. Example: at 20 units/s the target size is startSize + 10.
-                float SizeDistance = startSize + (Mathf.Abs(target.GetComponent<Rigidbody2D>().velocity.magnitude)) / 2;
+                float targetSize = startSize + (Mathf.Abs(target.GetComponent<Rigidbody2D>().velocity.magnitude)) / 2;
                 // The larger of the speed term and the terrain distance wins.
-                SizeDistance = Mathf.Max(SizeDistance, startSize + target.GetComponent<Vehicle_CS>().TerrainDistance());
+                targetSize = Mathf.Max(targetSize, startSize + target.GetComponent<Vehicle_CS>().TerrainDistance());
 
                 // A target of 45 or more is replaced by 40. Each frame moves only deltaTime of the
                 // gap, about 1.7% at 60 fps.
-                if (SizeDistance < 45)
+                if (targetSize < 45)
                 {
                     GetComponent<Camera>().orthographicSize =
-                        Mathf.Lerp(GetComponent<Camera>().orthographicSize, SizeDistance, Time.deltaTime * 1);
+                        Mathf.Lerp(GetComponent<Camera>().orthographicSize, targetSize, Time.deltaTime * 1);
                 }
                 else
                 {

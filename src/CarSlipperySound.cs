@@ -5,7 +5,7 @@ public class CarSlipperySound : MonoBehaviour
     public Vehicle_CS vehicle;
     private float soundpitch = 1f;
     private float soundPitchMax = 1.7f;
-    private float y = 0.2f;
+    private float pitchVelocity = 0.2f;
     private bool started;
     private AudioSource source;
     private bool move;
@@ -47,7 +47,7 @@ public class CarSlipperySound : MonoBehaviour
             }
         }
         {
-            float newSound = Mathf.SmoothDamp(source.pitch, soundpitch + soundadd, ref y, 0.7f);
+            float newSound = Mathf.SmoothDamp(source.pitch, soundpitch + soundadd, ref pitchVelocity, 0.7f);
             // The smoothed pitch is capped at 2.
             if (newSound > 2)
             {

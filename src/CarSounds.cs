@@ -11,7 +11,7 @@ public class CarSounds : MonoBehaviour
 	private float soundpitch = 1f;
 	private float soundPitchMax = 1.7f;
 	private float soundPitchMaxSleigh = 1.2f;
-	private float y = 0.2f;
+	private float pitchVelocity = 0.2f;
 
 	private bool started;
 	private AudioSource _source;
@@ -77,7 +77,7 @@ public class CarSounds : MonoBehaviour
 
 
 			if (started) {
-				var pitch = Mathf.SmoothDamp(_source.pitch, soundpitch + extraPitch, ref y, 0.7f);
+				var pitch = Mathf.SmoothDamp(_source.pitch, soundpitch + extraPitch, ref pitchVelocity, 0.7f);
 				// The final pitch is capped at 3 whatever the rpm.
 				if(pitch > 3){ pitch = 3; }
 				_source.pitch = pitch;

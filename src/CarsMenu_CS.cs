@@ -282,7 +282,7 @@ public abstract class CarsMenu_CS : Main_UI_Panel_CS
     /// <summary>
     /// Both arguments are ignored, and the count is always reread for LastTrackID.
     /// </summary>
-    private void OnCoinsChanged(int level, int coins)
+    private void OnCoinsChanged(int track, int coins)
     {
         SetButtons();
         _coins.text = G.DataManager.Coins[LastTrackID].ToString();

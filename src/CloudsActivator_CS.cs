@@ -3,18 +3,18 @@ using UnityEngine;
 public class CloudsActivator_CS : MonoBehaviour {
     private GameObject car;
     public bool stopped;
-    private GameObject[] transforms;
+    private GameObject[] clouds;
     
     // Use this for initialization
     void Start () {
         stopped = false;
         car = GameObject.FindGameObjectWithTag("Car");
-        transforms = GameObject.FindGameObjectsWithTag("Clouds");
-        for (int i = 0; i < transforms.Length; i++)
+        clouds = GameObject.FindGameObjectsWithTag("Clouds");
+        for (int i = 0; i < clouds.Length; i++)
         {
             // All tagged clouds start hidden, and the list is fixed at Start, so clouds created
             // later are ignored.
-            transforms[i].SetActive(false);
+            clouds[i].SetActive(false);
         }
         // The random start offset staggers the checks. After that the check runs every 0.1 s.
         InvokeRepeating("Select", Random.Range(0.1f, 0.9f), 0.1f);
@@ -41,18 +41,18 @@ public class CloudsActivator_CS : MonoBehaviour {
             }
             if (car != null)
             {
-                for (int i = 0; i < transforms.Length; i++)
+                for (int i = 0; i < clouds.Length; i++)
                 {
                     // A cloud is active only within 100 units of the car on x; both bounds are
                     // exclusive.
-                    if (transforms[i].transform.position.x < car.transform.position.x + 100 &&
-                        transforms[i].transform.position.x > car.transform.position.x - 100)
+                    if (clouds[i].transform.position.x < car.transform.position.x + 100 &&
+                        clouds[i].transform.position.x > car.transform.position.x - 100)
                     {
-                        transforms[i].SetActive(true);
+                        clouds[i].SetActive(true);
                     }
                     else
                     {
-                        transforms[i].SetActive(false);
+                        clouds[i].SetActive(false);
                     }
                 }
             }

@@ -161,11 +161,11 @@ public class Dashboard_CS : MonoBehaviour
         
 
         // Example: velocity 12.3 × 6 = 73.8 → 74 → "074", shown as hundreds 0, tens 7, units 4.
-        char[] units = Mathf.Clamp( Mathf.CeilToInt( Mathf.Abs( value ) ) , 0 , 999 ).ToString( "000" ).ToCharArray();
+        char[] digits = Mathf.Clamp( Mathf.CeilToInt( Mathf.Abs( value ) ) , 0 , 999 ).ToString( "000" ).ToCharArray();
 
-        _unit.text = units[2].ToString();
-        _dec.text = units[1].ToString();
-        _cent.text = units[0].ToString();
+        _unit.text = digits[2].ToString();
+        _dec.text = digits[1].ToString();
+        _cent.text = digits[0].ToString();
     }
     #endregion
 }

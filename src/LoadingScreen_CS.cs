@@ -16,7 +16,7 @@ public class LoadingScreen_CS : MonoBehaviour {
 
     private float _currentProgress;
     private bool _isFast;
-    private float _minLoadingTime = 100f;
+    private float _progressSpeed = 100f;
 
     public bool IsFallenIn => _isFallenIn;
     public bool IsFallenOut => _isFallenOut;
@@ -38,11 +38,11 @@ public class LoadingScreen_CS : MonoBehaviour {
 
         if (fast) {
             // Fast mode fills ten times faster and never updates the text.
-            _minLoadingTime = 1000f;
+            _progressSpeed = 1000f;
             _isFast = true;
         }
         else {
-            _minLoadingTime = 100f;
+            _progressSpeed = 100f;
             _isFast = false;
 
             InvokeRepeating(nameof(UpdateText), 0f, 0.07f);
@@ -59,10 +59,10 @@ public class LoadingScreen_CS : MonoBehaviour {
     }
 
     public void SetProgress(float progress) {
-        // Progress of 0.9 or more counts as finished (100). The shown value moves _minLoadingTime
+        // Progress of 0.9 or more counts as finished (100). The shown value moves _progressSpeed
         // points per unscaled second. For example, at 60 fps 100 gives about 1.67 points per call,
         // so call once per frame.
-        _currentProgress = Mathf.MoveTowards(_currentProgress, progress >= .9f ? 100f : progress * 100f, Time.unscaledDeltaTime * _minLoadingTime);
+        _currentProgress = Mathf.MoveTowards(_currentProgress, progress >= .9f ? 100f : progress * 100f, Time.unscaledDeltaTime * _progressSpeed);
     }
 
     private void UpdateText() {

@@ -17,18 +17,18 @@ public class MibenexAnimation_CS : MonoBehaviour, IMibenexAnimation_CS
         _video.loopPointReached += vp => IsVideoPlayed = true;
     }
 
-    public void PlayVideo(Action VideoReady)
+    public void PlayVideo(Action videoReady)
     {
-        StartCoroutine("PlayVideoRoutine", VideoReady);
+        StartCoroutine("PlayVideoRoutine", videoReady);
     }
 
-    private IEnumerator PlayVideoRoutine(Action VideoReady)
+    private IEnumerator PlayVideoRoutine(Action videoReady)
     {
         _video.Prepare();
-        // Play starts only after preparation finishes, so VideoReady fires before the first frame
+        // Play starts only after preparation finishes, so videoReady fires before the first frame
         // is shown.
         yield return new WaitUntil(() => _video.isPrepared);
-        VideoReady?.Invoke();
+        videoReady?.Invoke();
         _video.Play();
     }
 }

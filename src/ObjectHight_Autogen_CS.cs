@@ -8,9 +8,8 @@ public class ObjectHight_Autogen_CS : MonoBehaviour
         
     void Start()
     {
-        // The result becomes the Y position, even though the variable is named Z.
-        float Z = this.PosTerrain() + hight;
-        transform.position = new Vector3(transform.position.x, Z, transform.position.z);
+        float y = this.PosTerrain() + hight;
+        transform.position = new Vector3(transform.position.x, y, transform.position.z);
             
         transform.rotation = Quaternion.identity;
     }

@@ -125,9 +125,9 @@ public class ParallaxingBackGround : MonoBehaviour {
         if (car != null)
         {
 
-            float vel = 1 - (factorScale * carBody.velocity.x);
+            float targetScale = 1 - (factorScale * carBody.velocity.x);
             // The scale eases 10% of the way toward its target each frame.
-            scaleVal = Mathf.Lerp(scaleVal, vel, 0.1f);
+            scaleVal = Mathf.Lerp(scaleVal, targetScale, 0.1f);
             transform.localScale = new Vector3(scaleVal,scaleVal,1f);
             float deltaX = target.position.x - prevTargetPos.x;
             prevTargetPos = target.position;

@@ -18,12 +18,12 @@ public class RainController_CS : MonoBehaviour
 	private void Awake()
 	{
 		// Placement starts from the object tagged "Start".
-		Transform end = GameObject.FindGameObjectWithTag("Start").transform;
+		Transform startMarker = GameObject.FindGameObjectWithTag("Start").transform;
 
 		_particles.Add(Instantiate(_reference, transform));
 		_particles.Add(Instantiate(_reference, transform));
 
-		float startingPoint = end.transform.position.x;
+		float startingPoint = startMarker.position.x;
 
 		RaycastHit2D hit = Physics2D.Raycast(new Vector2(startingPoint, 500), Vector2.down, 600, _raycastMask);
 		// Each emitter is placed _height above the ground found by a downward ray.

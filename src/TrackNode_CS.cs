@@ -58,12 +58,12 @@ public class TrackNode_CS : MapNode_CS
         {
             // A sprite named like "Boss_3" maps to key 3. A name with no underscore uses the whole
             // name.
-            string[] id = sprites[i].name.Split('_');
+            string[] nameParts = sprites[i].name.Split('_');
 
             int indexId;
             // A suffix that fails to parse yields key 0, so such sprites compete for slot 0 and
             // only the first one loaded is kept.
-            int.TryParse(id[id.Length-1], out indexId);
+            int.TryParse(nameParts[nameParts.Length-1], out indexId);
             
             if (!_bossSprites.ContainsKey(indexId))
             {
