@@ -177,7 +177,7 @@ public abstract class CarsMenu_CS : Main_UI_Panel_CS
         {
             _coins.transform.parent.DOKill(false);
             _coins.transform.parent.localScale = Vector3.one;
-            _coins.transform.parent.DOPunchScale(Vector3.one * 0.1f, STRONG,10, 1);
+            _coins.transform.parent.DOPunchScale(Vector3.one * 0.1f, STRONG, VIBRATO, 1);
 
             if(error)
             {

@@ -144,7 +144,7 @@ public class HudController_CS : Main_UI_Panel_CS {
         if ( !G.GameControl.IsGameEnded ) {
             // The scaled seconds since GO are halved back to real seconds, since the race runs at
             // G.TIME_SCALE, and floored. Once the game ends, the last value stays.
-            _timer.text = Mathf.Floor( ( Time.time - G.GameControl.StartTime ) / 2f ).ToTimeString();    
+            _timer.text = Mathf.Floor( ( Time.time - G.GameControl.StartTime ) / G.TIME_SCALE ).ToTimeString();    
         }
     }
 

@@ -49,9 +49,9 @@ public class Initializer_CS : MonoBehaviour
         DataInterface_CS.Initialize();
         DataInterface_CS.Load();
 
-        // Scene index 1 loads in the background but stays inactive until the video has finished,
+        // The intro scene loads in the background but stays inactive until the video has finished,
         // so the intro is never cut short.
-        AsyncOperation loading = SceneManager.LoadSceneAsync(1);
+        AsyncOperation loading = SceneManager.LoadSceneAsync((int)BuildScene.Intro);
         loading.priority = 0;
         loading.allowSceneActivation = false;
 

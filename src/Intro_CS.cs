@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Plays up to four timed intro scenes while scene index 2 loads additively in the background; any
+/// Plays up to four timed intro scenes while the start UI scene loads additively in the background; any
 /// key or button after 2.5 s skips straight to the switch.
 /// </summary>
 public class Intro_CS : MonoBehaviour
@@ -50,7 +50,7 @@ public class Intro_CS : MonoBehaviour
     {
         IsPlayingIntro = true;
 
-        _loading = SceneManager.LoadSceneAsync(2, LoadSceneMode.Additive);
+        _loading = SceneManager.LoadSceneAsync((int)BuildScene.StartUI, LoadSceneMode.Additive);
         // Activation is held back so that loading runs during the intro but the scene appears only
         // once StopIntro releases it.
         _loading.allowSceneActivation = false;
@@ -283,7 +283,7 @@ public class Intro_CS : MonoBehaviour
 
 		G.PlayerUI.isPlaying = false;
 		IsPlayingIntro = false;
-        G.GameManager.currentScene = 2;
+        G.GameManager.currentScene = (int)BuildScene.StartUI;
 		G.GuiManager.FadeIn(Color.black, 1, .5f);
 
 		yield return new WaitWhile(() =>

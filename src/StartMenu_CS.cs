@@ -152,7 +152,7 @@ public class StartMenu_CS : Main_UI_Panel_CS {
     public void OnPressToStartClicked(bool xboxNotLogged = false) {
         _pressToStart.SetActive(false);
         _buttonsContainer.SetActive(true);
-        _buttonsContainer.transform.DOPunchScale(0.1f * Vector3.one, 0.3f, 10);
+        _buttonsContainer.transform.DOPunchScale(0.1f * Vector3.one, 0.3f, VIBRATO);
         FocusDefault();
         IsShowingPressToStart = false;
         G.SFXManager.UI_Confirm();
