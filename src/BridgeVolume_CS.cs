@@ -83,8 +83,7 @@ public class BridgeVolume_CS : MonoBehaviour
                     soundVolume = 0.05f;
                 }
             }
-            // started is never set in the shown code, so this branch only runs if something else
-            // sets it.
+            // started is never set, so the volume is not smoothed here.
             if (started)
             {
                 // The volume is smoothed from its own value, clamped to at most 1.

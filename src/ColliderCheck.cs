@@ -1,11 +1,11 @@
 using UnityEngine;
 
 //Da attach a tutti i wheels.
+/// <summary>
+/// Put on every wheel; tracks ground contact and the impact of a landing.
+/// </summary>
 public class ColliderCheck : MonoBehaviour
 {
-    /// <summary>
-    /// Put on every wheel; tracks ground contact and the impact of a landing.
-    /// </summary>
     public bool onground;
     private Vector2 _lastVelocity;
     private Rigidbody2D _rb;

@@ -146,7 +146,7 @@ public class Messages_CS : MonoBehaviour
 				return i;
 		}
 
-		// If all ten slots are full, the top slot is reused and its old reference is overwritten.
+		// Never reached: the loop returns by slot 0, so with all ten slots full slot 0 is reused.
 		return MESS_NUM-1;
 	}
 }
